@@ -1,0 +1,13 @@
+using HelperLibrary;
+
+namespace JalvoBex
+{
+    public class DAEncryption : Encryption
+    {
+        public DAEncryption()
+            : base(
+                key: new byte[24]
+                , IV: new byte[8])
+        { }
+    }
+}

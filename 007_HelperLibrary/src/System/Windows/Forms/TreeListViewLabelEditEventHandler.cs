@@ -1,0 +1,7 @@
+namespace System.Windows.Forms
+{
+    /// <summary>
+    /// Raised when a label edit ends.
+    /// </summary>
+    public delegate void TreeListViewLabelEditEventHandler(object sender, TreeListViewLabelEditEventArgs e);
+}
