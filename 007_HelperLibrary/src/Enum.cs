@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using System.Windows.Forms;
 using System.DirectoryServices.Protocols;
 using System.ServiceProcess;
-using EclecticControls;
 
 namespace HelperLibrary
 {
@@ -48,5 +47,45 @@ namespace HelperLibrary
         /// The values follow the Windows power broadcast codes and skip from 0x0B to 0x12.
         /// </summary>
         ResumeAutomatic = 0x12
+    }
+
+    /// <summary>
+    /// Running state of a monitor
+    /// </summary>
+    public enum State
+    {
+        Stopped,
+        Started
+    }
+
+    /// <summary>
+    /// Service start type; the numbers are those of the service's Start registry value
+    /// </summary>
+    public enum ServiceStartupType
+    {
+        Null = -1,
+        Boot = 0,
+        System = 1,
+        Automatic = 2,
+        Manual = 3,
+        Disabled = 4
+    }
+
+    /// <summary>
+    /// Column data types for sorting; the numbers are the setting value type codes
+    /// (GlobalLibrary.SettingValueTypes) that a column Tag's SettingValueTypeSys holds.
+    /// ULONG and DECIMAL have no such code.
+    /// </summary>
+    public enum DataType
+    {
+        ULONG = -3,
+        DECIMAL = -2,
+        INTEGER = 3,
+        LONG = 4,
+        DOUBLE = 5,
+        DATETIME = 6,
+        TIMESTAMP = 7,
+        DATE = 15,
+        TIME = 16
     }
 }

@@ -9,7 +9,7 @@ namespace HelperLibrary
     /// <summary>
     /// Static helpers for rounded rectangles and colour conversion in System.Drawing.
     /// </summary>
-    public class ExtendedGraphics
+    public static class ExtendedGraphics
     {
         public static void FillRoundRectangle(System.Drawing.Graphics g, System.Drawing.Brush brush, System.Drawing.Rectangle rec, int radius)
         {
@@ -27,7 +27,7 @@ namespace HelperLibrary
             ExtendedGraphics.FillRoundRectangle(g, brush, xf, yf, width_f, height_f, radius_f);
         }
 
-        public static void FillRoundRectangle(System.Drawing.Graphics g, System.Drawing.Brush brush, System.Drawing.RectangleF rec, int radius)
+        public static void FillRoundRectangle(this System.Drawing.Graphics g, System.Drawing.Brush brush, System.Drawing.RectangleF rec, int radius)
         {
             ExtendedGraphics.FillRoundRectangle(g, brush, rec.X, rec.Y, rec.Width, rec.Height, Convert.ToSingle(radius));
         }
@@ -60,7 +60,7 @@ namespace HelperLibrary
             ExtendedGraphics.DrawRoundRectangle(g, pen, xf, yf, width_f, height_f, radius_f);
         }
 
-        public static void DrawRoundRectangle(System.Drawing.Graphics g, System.Drawing.Pen pen, System.Drawing.RectangleF rec, int radius)
+        public static void DrawRoundRectangle(this System.Drawing.Graphics g, System.Drawing.Pen pen, System.Drawing.RectangleF rec, int radius)
         {
             ExtendedGraphics.DrawRoundRectangle(g, pen, rec.X, rec.Y, rec.Width, rec.Height, Convert.ToSingle(radius));
         }

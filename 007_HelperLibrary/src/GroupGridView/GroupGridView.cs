@@ -398,7 +398,7 @@ namespace HelperLibrary.GroupGridView
                             }
                             catch (Exception ex)
                             {
-                                Trace.WriteLine(EclecticControls.AdvMessageBox.PrintExceptionRec(ex));
+                                Trace.WriteLine(AdvMessageBox.PrintExceptionRec(ex));
                             }
                             row.Cells.Add(cell);
                         }
@@ -465,7 +465,7 @@ namespace HelperLibrary.GroupGridView
                             }
                             catch (Exception ex)
                             {
-                                Trace.WriteLine(EclecticControls.AdvMessageBox.PrintExceptionRec(ex));
+                                Trace.WriteLine(AdvMessageBox.PrintExceptionRec(ex));
                             }
                             // A new group adds a header row from this data row, then a fresh data
                             // row for the same record that the cell loop below fills.
@@ -504,7 +504,7 @@ namespace HelperLibrary.GroupGridView
                                 }
                                 catch (Exception ex)
                                 {
-                                    Trace.WriteLine(EclecticControls.AdvMessageBox.PrintExceptionRec(ex));
+                                    Trace.WriteLine(AdvMessageBox.PrintExceptionRec(ex));
                                 }
                                 row.Cells.Add(cell);
                             }
