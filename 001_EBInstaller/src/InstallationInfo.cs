@@ -64,7 +64,7 @@ namespace EBInstaller
             if (items.Length > 3)
                 IsUpgrade = Convert.ToInt32(items[3]) == 11;
 
-            if (items.Length > 4)
+            if (items.Length > 4 && !string.IsNullOrEmpty(items[4]))
                 EBVersion = new Version(items[4]);
 
             if (items.Length > 5)
@@ -100,7 +100,7 @@ namespace EBInstaller
             ret.Append(Separator);
             ret.Append(IsUpgrade ? "11" : "1");
             ret.Append(Separator);
-            ret.Append(EBVersion.ToString());
+            ret.Append(EBVersion);
             ret.Append(Separator);
             ret.Append(ComputerName);
             ret.Append(Separator);
