@@ -32,8 +32,8 @@ namespace SocketConnectors
             // always sees it.
             ReceiveCallBack = receiveCallback;
             if (!ConnectToServer(ipAddress, port)) return false;
-            // Blocks the caller until a receive or parse error ends the loop, so true is only
-            // returned after the connection fails.
+            // Blocks the caller until the peer closes or a receive or parse error ends the loop,
+            // so true is only returned after the connection ends.
             RequestLoop();
             return true;
         }
@@ -92,9 +92,8 @@ namespace SocketConnectors
         {
             var buffer = new byte[2048];
             int received = ClientSocket.Receive(buffer, SocketFlags.None);
-            // A zero-byte read means the peer closed the connection, yet the loop keeps calling
-            // Receive on it.
-            if (received == 0) return;
+            // A zero-byte read means the peer closed the connection: end the loop.
+            if (received == 0) throw new SocketException((int)SocketError.Shutdown);
             var data = new byte[received];
             Array.Copy(buffer, data, received);
             // Each read is parsed as one whole JSON object, so a message split across reads, or
