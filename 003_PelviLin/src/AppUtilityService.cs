@@ -135,6 +135,21 @@ namespace PelviLin
     }
 
     /// <summary>
+    /// Sends data to the subscribed client's callback
+    /// </summary>
+    /// <param name="data"></param>
+    public bool RaiseSendDataCallback(string data)
+    {
+      Debug.WriteLine($"AppUtilityService RaiseSendDataCallback");
+      if (callback != null)
+      {
+        callback.SendDataCallback(data);
+        return true;
+      }
+      return false;
+    }
+
+    /// <summary>
     /// Subscribe \ register client to receive callbacks
     /// </summary>
     public void Subscribe()

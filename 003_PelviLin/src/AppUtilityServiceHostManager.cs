@@ -83,6 +83,18 @@ namespace PelviLin
     }
 
     /// <summary>
+    /// Returns false when the service was never created, or when no client has subscribed.
+    /// </summary>
+    public bool RaiseSendDataCallback(string data)
+    {
+      if (this.appUtilityService != null)
+      {
+        return this.appUtilityService.RaiseSendDataCallback(data);
+      }
+      return false;
+    }
+
+    /// <summary>
     /// Opens AppUtilityServiceHost and logs open endpoints
     /// </summary>
     public void Open()
