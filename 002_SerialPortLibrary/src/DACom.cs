@@ -89,7 +89,7 @@ namespace SerialPortLibrary
             // event.
             mscData.Read(ComDataBytes, 0, (int)count);
 
-            ComDataHex = Hex.EncodeHexString(ComDataBytes);
+            ComDataHex = Encryption.ConvertToHex(ComDataBytes);
 
             if (LogChanged != null)
             {
@@ -117,14 +117,14 @@ namespace SerialPortLibrary
             return msgRecognise;
         }
         /// <summary>
-        /// Shifts are by bit counts 3, 2 and 1, not by whole bytes, so the parts overlap: bytes
-        /// 1,0,0,0 give 1 and bytes 0,1,0,0 give 2.
+        /// Combines four bytes, the first the lowest: bytes 1,0,0,0 give 1 and bytes 0,1,0,0 give
+        /// 256.
         /// </summary>
         public Int64 CombineBytes(Byte bytFirstByte, 
             Byte bytSecondByte, Byte bytThirdByte, 
             Byte bytForthByte)
         {
-            return ((Int64)(bytForthByte << 3 | bytThirdByte << 2 | bytSecondByte << 1 | bytFirstByte));
+            return ((Int64)(bytForthByte << 24 | bytThirdByte << 16 | bytSecondByte << 8 | bytFirstByte));
         }
 
         /// <summary>
@@ -199,7 +199,7 @@ namespace SerialPortLibrary
                 else if (com.ComOption == COMM_Option.MagReader)
                 {
                     Com_ReadExisting_data = com.ReadExisting();
-                    comDataHex = Hex.EncodeHexString(com.Encoding.GetBytes(Com_ReadExisting_data));
+                    comDataHex = Encryption.ConvertToHex(com.Encoding.GetBytes(Com_ReadExisting_data));
                     if (LogChanged != null)
                         LogChanged(this, new EBSerialLogEventArgs(com, "Data Received", Com_ReadExisting_data, comDataHex));
                     userIDs.Add(GetMagUserID(Com_ReadExisting_data));
@@ -207,14 +207,14 @@ namespace SerialPortLibrary
                 else
                 {
                     Com_ReadExisting_data = com.ReadExisting();
-                    comDataHex = Hex.EncodeHexString(com.Encoding.GetBytes(Com_ReadExisting_data));
+                    comDataHex = Encryption.ConvertToHex(com.Encoding.GetBytes(Com_ReadExisting_data));
                     if (LogChanged != null)
                         LogChanged(this, new EBSerialLogEventArgs(com, "Data Received", Com_ReadExisting_data, comDataHex));
 
                     System.Diagnostics.Trace.WriteLine(string.Format("[Com DataReceived]: before splitting. PortName= {0}, BaudRate= {1}, ComRawData= {2}, ComDataHex= {3}, ComHexSeparator= {4}",
                         com.PortName, com.BaudRate,
                         Com_ReadExisting_data, comDataHex,
-                         Hex.EncodeHexString(com.Encoding.GetBytes(com.NewLine))
+                         Encryption.ConvertToHex(com.Encoding.GetBytes(com.NewLine))
                         ));
                     // One read may hold several reads separated by the port's NewLine, and empty
                     // pieces are dropped.
@@ -227,7 +227,7 @@ namespace SerialPortLibrary
                             {
                                 if (string.IsNullOrEmpty(item) || item.Replace("\r", string.Empty).Replace("\n", string.Empty).Replace("?", string.Empty).Trim().Length == 0)
                                 {
-                                    System.Diagnostics.Trace.WriteLine(string.Format("[Warning]: {0} {1} received '{2}' hex '{3}' and ignored", com.PortName, com.ComOption, item, Hex.EncodeHexString(Encoding.Default.GetBytes(item))));
+                                    System.Diagnostics.Trace.WriteLine(string.Format("[Warning]: {0} {1} received '{2}' hex '{3}' and ignored", com.PortName, com.ComOption, item, Encryption.ConvertToHex(Encoding.Default.GetBytes(item))));
                                 }
                                 else
                                     userIDs.Add(item);

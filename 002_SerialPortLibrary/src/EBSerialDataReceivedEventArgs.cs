@@ -37,7 +37,7 @@ namespace SerialPortLibrary
                 if (string.IsNullOrEmpty(comDataHex) || Com == null)
                     return ComDataHex;
 
-                return Com.Encoding.GetString(HelperLibrary.Hex.DecodeHexString(comDataHex));
+                return Com.Encoding.GetString(HelperLibrary.Encryption.ConvertFromHex(comDataHex));
             }
         }
 
