@@ -1,9 +1,3 @@
-using Daetsp.common;
-using Daetsp.commoninternal;
-using HelperLibrary.Common;
-using ExceptionReporting;
-using GlobalLibrary.Common;
-
 namespace JalvoBex
 {
     /// <summary>

@@ -6,7 +6,7 @@ namespace JalvoBex
     {
         public DAEncryption()
             : base(
-                key: new byte[24]
+                Key: new byte[24]
                 , IV: new byte[8])
         { }
     }

@@ -1,5 +1,3 @@
-using Daetsp.common;
-using GlobalLibrary.Common;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -753,10 +753,10 @@ namespace JalvoBex
 
       switch (vType)
       {
-        case SettingValueTypes.Bit:
+        case SettingValueTypes.Bool:
           return HelperLibrary.AdvConvert.ToBoolean(objValue) ? "1" : "0";
 
-        case SettingValueTypes.Datetime: //normal datetime handle it with autocorrection of timezone offset
+        case SettingValueTypes.DateTime: //normal datetime handle it with autocorrection of timezone offset
           if ((objValue is string) && ((string)objValue).Trim().Length == 0)
           {
             return null;
@@ -770,7 +770,7 @@ namespace JalvoBex
 
           return dtValue.ToString("yyyy-MM-dd HH:mm:ss.fff");
 
-        case SettingValueTypes.SystemDate:
+        case SettingValueTypes.Date:
           if ((objValue is string) && ((string)objValue).Trim().Length == 0)
           {
             return null;
@@ -784,7 +784,7 @@ namespace JalvoBex
 
           return dtValue.ToString("yyyy-MM-dd HH:mm:ss.fff");
 
-        case SettingValueTypes.SystemTime:
+        case SettingValueTypes.Time:
           if ((objValue is string) && ((string)objValue).Trim().Length == 0)
           {
             return null;
@@ -940,8 +940,8 @@ namespace JalvoBex
               {
                 SettingValueTypes vType = (SettingValueTypes)intVal;
 
-                if (autoAccountForTimezone && (vType == SettingValueTypes.Datetime ||
-                  vType == SettingValueTypes.SystemDate || vType == SettingValueTypes.SystemTime))
+                if (autoAccountForTimezone && (vType == SettingValueTypes.DateTime ||
+                  vType == SettingValueTypes.Date || vType == SettingValueTypes.Time))
                 {
                   dr[index] = this.DateOffsetObj(dr[index], isGoingToServer);
                 }
@@ -1270,7 +1270,7 @@ namespace JalvoBex
             else if (param.Tag is byte[])
             {
               sb.Append("0x");
-              sb.Append(Hex.EncodeHexString((byte[])param.Tag));
+              sb.Append(Encryption.ConvertToHex((byte[])param.Tag));
             }
             else
             {

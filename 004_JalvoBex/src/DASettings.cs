@@ -290,7 +290,7 @@ namespace JalvoBex
 
         public static ComOptions Com1Option
         {
-            get { var option = Convert.ToInt32(GetRegistryValue("Com1Option", (int)ComOptions.Disable)); return Enum.IsDefined(typeof(ComOptions), option) ? (ComOptions)option : ComOptions.Disable; }
+            get { var option = Convert.ToInt32(GetRegistryValue("Com1Option", (int)ComOptions.None)); return Enum.IsDefined(typeof(ComOptions), option) ? (ComOptions)option : ComOptions.None; }
             set { if (Com1Option != value) SetRegistryValue("Com1Option", (int)value); }
         }
 
@@ -345,7 +345,7 @@ namespace JalvoBex
         
         public static ComOptions Com2Option
         {
-            get { var option = Convert.ToInt32(GetRegistryValue("Com2Option", (int)ComOptions.Disable)); return Enum.IsDefined(typeof(ComOptions), option) ? (ComOptions)option : ComOptions.Disable; }
+            get { var option = Convert.ToInt32(GetRegistryValue("Com2Option", (int)ComOptions.None)); return Enum.IsDefined(typeof(ComOptions), option) ? (ComOptions)option : ComOptions.None; }
             set { if (Com2Option != value) SetRegistryValue("Com2Option", (int)value); }
         }
 

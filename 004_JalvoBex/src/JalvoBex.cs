@@ -18,20 +18,6 @@ namespace JalvoBex {
         Full,
         UploadLocalChangesToServerOnly,
     }
-    /// <summary>
-    /// Eight 16-bit fields in this order, matching the layout of the Win32 SYSTEMTIME structure.
-    /// </summary>
-    public struct SYSTEMTIME
-    {
-        public short wYear;
-        public short wMonth;
-        public short wDayOfWeek;
-        public short wDay;
-        public short wHour;
-        public short wMinute;
-        public short wSecond;
-        public short wMilliseconds;
-    }
     public delegate void SQLLoadDataAsync( SQLLoadDataCompletedAsyncEventArgs e );
     /// <summary>
     /// Null means the sync state is unknown, which is a separate case from false.

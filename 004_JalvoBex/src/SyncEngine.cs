@@ -543,7 +543,7 @@ namespace JalvoBex {
             var localItems = new List<T>();
             var itemComparerEqualityComparer = Activator.CreateInstance<T>();
             localItems = daLocal.LoadSQL<T>(localSelectQuery);
-            compare2Lists.Analyze(localItems, serverItems, (IComparer<T>)itemComparerEqualityComparer, (IEqualityComparer)itemComparerEqualityComparer);
+            compare2Lists.Analyze((ICollection<T>)localItems, serverItems, (IComparer<T>)itemComparerEqualityComparer, (IEqualityComparer)itemComparerEqualityComparer);
 
             // NewListA holds local rows with no server match, and these are deleted locally. A row
             // still flagged SyncRequired is kept because its change has not reached the server
@@ -571,12 +571,12 @@ namespace JalvoBex {
         /// Each table is compared and written in its own batch, in the order listed.
         /// </summary>
         protected virtual void UpdateLocalStaticTables() {
-            UpdateTable<BDStatusTypes>(serverStatusTypes, daLocal.GetStatusTypesQuery(isActive: 1), daLocal.InsertUpdateStatusTypesQuery, daLocal.DeleteStatusTypesQuery);
+            UpdateTable<BDStatusTypes>(serverStatusTypes, daLocal.GetStatusTypesQuery(currentValue: 1), daLocal.InsertUpdateStatusTypesQuery, daLocal.DeleteStatusTypesQuery);
             UpdateTable<BDUserTypes>(serverUserTypes, daLocal.GetUserTypesQuery(), daLocal.InsertUpdateUserTypesQuery, daLocal.DeleteUserTypesQuery);
             UpdateTable<BDDataTypeFormats>(serverDataTypeFormats, daLocal.GetDataTypeFormatsQuery(), daLocal.InsertUpdateDataTypeFormatsQuery, daLocal.DeleteDataTypeFormatsQuery);
             UpdateTable<BDGroup>(serverGroups, daLocal.GetGroupsQuery(), daLocal.InsertUpdateGroupsQuery, daLocal.DeleteGroupsQuery);
             UpdateTable<BDLocation>(serverLocations, daLocal.GetLocationsQuery(), daLocal.InsertUpdateLocationsQuery, daLocal.DeleteLocationsQuery);
-            UpdateTable<BDStatus>(serverStatuses, daLocal.GetStatusesQuery(isActive: 1), daLocal.InsertUpdateStatusesQuery, daLocal.DeleteStatusesQuery);
+            UpdateTable<BDStatus>(serverStatuses, daLocal.GetStatusesQuery(currentValue: 1), daLocal.InsertUpdateStatusesQuery, daLocal.DeleteStatusesQuery);
             UpdateTable<BDCustomColumns>(serverCustomColumns, daLocal.GetCustomColumnsQuery(null, true), daLocal.InsertUpdateCustomColumnsQuery, daLocal.DeleteCustomColumnsQuery);
             UpdateTable<BDAccessControlCredential>(serverCredentials, daLocal.GetAccessControlCredentialsQuery(), daLocal.InsertUpdateAccessControlCredentialsQuery, daLocal.DeleteAccessControlCredentialsQuery);
         }
@@ -641,10 +641,10 @@ namespace JalvoBex {
             queries.Add(daServer.GetDataTypeFormatsQuery());
             queries.Add(daServer.SearchCustomColumnsQuery(DASettings.OrganizationSys));
             queries.Add(daServer.GetRollCallViewsQuery(DASettings.OrganizationSys));
-            queries.Add(daServer.GetRollCallHeadersQuery(organizationSys: DASettings.OrganizationSys, dropDownsOnly: false));
-            queries.Add(daServer.GetRollCallDetailsQuery(organizationSys: DASettings.OrganizationSys, dropDownsOnly: false));
+            queries.Add(daServer.GetRollCallHeadersQuery(organizationSys: DASettings.OrganizationSys));
+            queries.Add(daServer.GetRollCallDetailsQuery(organizationSys: DASettings.OrganizationSys));
             queries.Add(daServer.GetUserTypesQuery());
-            queries.Add(daServer.GetVersionsCheckQuery());
+            queries.Add(daServer.GetVersionsCheckQuery(daServer.CurrentUser.InterfaceSys));
             queries.Add(daServer.GetAccessControlCredentialsQuery(DASettings.OrganizationSys));
             queries.Add(daServer.GetIotDevicesQuery(DASettings.OrganizationSys));
 

@@ -42,7 +42,8 @@ namespace GlobalLibrary
         Email,
         Url,
         Phone,
-        Password
+        Password,
+        Template
     }
 
     /// <summary>

@@ -78,7 +78,7 @@ namespace JalvoBex.BasicData
 		{
 			get
 			{
-				if (!IsVisible || SettingValueType == SettingValueTypes.None)
+				if (!IsVisible || SettingValueType == SettingValueTypes.UNKNOWN)
 					return false;
 
 				// StandardColumn is set only for mapped system columns, so the template and
@@ -209,10 +209,10 @@ namespace JalvoBex.BasicData
 
         public int CustomColumnSys { get { return customColumnSys; } set { customColumnSys = value; } }
 
-        [XmlElement("SettingValueType"), DefaultValue((int)SettingValueTypes.None)] // to be backwards compatible after the value type was renamed to SettingValueType
+        [XmlElement("SettingValueType"), DefaultValue((int)SettingValueTypes.UNKNOWN)] // to be backwards compatible after the value type was renamed to SettingValueType
         public int SettingValueTypeSys { get { return settingValueTypeSys; } set { settingValueTypeSys = value; } }
 
-        [XmlElement("ColumnCategory"), DefaultValue((int)ColumnCategories.Default)]// to be backwards compatible after the value type was renamed to ColumnCategory
+        [XmlElement("ColumnCategory"), DefaultValue((int)ColumnCategorySystems.None)]// to be backwards compatible after the value type was renamed to ColumnCategory
         public int ColumnCategorySys { get { return columnCategorySys; } set { columnCategorySys = value; } }
 
         public int DataTypeFormatSys { get { return dataTypeFormatSys; } set { dataTypeFormatSys = value; } }
@@ -233,7 +233,7 @@ namespace JalvoBex.BasicData
         public string MappedColumnName { get { return mappedColumnName; } set { mappedColumnName = value; } }
 
         /// <summary> This property seems to be unused. </summary>
-        [DefaultValue((int)UserTypeBitLegendModes.None)]
+        [DefaultValue((int)UserTypeBitLegendModes.UNKNOWN)]
         public int UserTypeBitLegend { get { return userTypeBitLegend; } set { userTypeBitLegend = value; } }
 
         /// <summary> This property seems to be unused. </summary>
@@ -325,7 +325,7 @@ namespace JalvoBex.BasicData
                     standardColumn = StandardColumns.County;
                     break;
                 case CustomColumnMappedColumn.EmailAddress:
-                    standardColumn = StandardColumns.EmailAddress;
+                    standardColumn = StandardColumns.Email;
                     break;
                 case CustomColumnMappedColumn.Gos:
                     standardColumn = StandardColumns.Gos;
@@ -433,7 +433,7 @@ namespace JalvoBex.BasicData
                 if (Enum.IsDefined(typeof(SettingValueTypes), SettingValueTypeSys))
                     return (SettingValueTypes)SettingValueTypeSys;
                 Trace.WriteLine(string.Format("[Warning]: SettingValueTypes '{0}' is not defined.", SettingValueTypeSys));
-                return SettingValueTypes.None;
+                return SettingValueTypes.UNKNOWN;
             }
         }
 

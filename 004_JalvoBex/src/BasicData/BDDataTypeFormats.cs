@@ -122,7 +122,7 @@ namespace JalvoBex.BasicData
 
 		public int DataTypeFormatSys { get { return dataTypeFormatSys; } set { dataTypeFormatSys = value; } }
 
-		[XmlElement("SettingValueType"), DefaultValue((int)SettingValueTypes.None)] // to be backwards compatible after the value type was renamed to SettingValueType
+		[XmlElement("SettingValueType"), DefaultValue((int)SettingValueTypes.UNKNOWN)] // to be backwards compatible after the value type was renamed to SettingValueType
 		public int SettingValueTypeSys { get { return settingValueTypeSys; } set { settingValueTypeSys = value; } }
 
 		public string DataTypeFormatName { get { return dataTypeFormatName; } set { dataTypeFormatName = value; } }
@@ -144,10 +144,10 @@ namespace JalvoBex.BasicData
 				// Only String value types carry a string data format. The format name must match
 				// an enum member exactly in case.
 				if (SettingValueType != SettingValueTypes.String || string.IsNullOrEmpty(Format))
-					return StringDataFormats.None;
+					return StringDataFormats.Default;
 				if (Enum.IsDefined(typeof(StringDataFormats), Format))
 					return (StringDataFormats)Enum.Parse(typeof(StringDataFormats), Format, true);
-				return StringDataFormats.None;
+				return StringDataFormats.Default;
 			}
 		}
 
@@ -286,7 +286,7 @@ namespace JalvoBex.BasicData
 			if (format == null)
 				return false;
 
-			if (settingValueTypes == SettingValueTypes.DateTime || settingValueTypes == SettingValueTypes.DateValue || settingValueTypes == SettingValueTypes.TimeValue)
+			if (settingValueTypes == SettingValueTypes.DateTime || settingValueTypes == SettingValueTypes.Date || settingValueTypes == SettingValueTypes.Time)
 			{
 				if (format == "")
 				{

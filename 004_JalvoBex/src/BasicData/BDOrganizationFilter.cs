@@ -200,19 +200,19 @@ namespace JalvoBex.BasicData
         // Types not listed keep allData true, so they are not filtered.
         switch (filterDataType)
         {
-          case FilterDataTypes.StatusColumn:
+          case FilterDataTypes.Statuses:
             allData = filter.AllStatuses;
             break;
 
-          case FilterDataTypes.Location:
+          case FilterDataTypes.Locations:
             allData = filter.AllLocations;
             break;
 
-          case FilterDataTypes.Group:
+          case FilterDataTypes.Groups:
             allData = filter.AllGroups;
             break;
 
-          case FilterDataTypes.CustomField:
+          case FilterDataTypes.CustomFields:
             allData = filter.AllCustomColumns;
             break;
 
@@ -222,19 +222,19 @@ namespace JalvoBex.BasicData
             throw new HelperLibrary.PException("Invalid FilterDataType 'CustomFieldOptions', please use the other method List<BDCustomColumnOptions> FilterList(List<BDCustomColumnOptions> list,...)");
 
           
-          case FilterDataTypes.Resource:
+          case FilterDataTypes.Resources:
             allData = filter.AllResources;
             break;
 
-          case FilterDataTypes.ResourceType:
+          case FilterDataTypes.ResourceTypes:
             allData = filter.AllResourceTypes;
             break;
   
-          case FilterDataTypes.Customer:
+          case FilterDataTypes.Customers:
             allData = filter.AllCustomers;
             break;
           
-          case FilterDataTypes.NoteOption:
+          case FilterDataTypes.NoteOptions:
             allData = filter.AllNoteOptions;
             break;
 

@@ -62,7 +62,7 @@ namespace JalvoBex.BasicData {
             // SortOrder is held as text. Text that does not parse falls back to
             // FIRSTNAME_LASTNAME, and setting the mode rewrites the text in the format Global
             // produces.
-            get { return Global.ParseUserNameSortOrderColumns(this.SortOrder, UserNameSortOrderModes.FIRSTNAME_LASTNAME); }
+            get { return Global.ParseUserNameSortOrderColumns(this.SortOrder, UserNameSortOrderModes.FirstNameLastName); }
             set { this.SortOrder = Global.FormatUserNameSortOrderColumns(value); }
         }
         #endregion

@@ -23,7 +23,7 @@ namespace JalvoBex.BasicData {
                 if (Enum.IsDefined(typeof(GlobalLibrary.RollCallFilterTypes), this.RollCallFilterTypeSys))
                     return (GlobalLibrary.RollCallFilterTypes)this.RollCallFilterTypeSys;
                 else
-                    return GlobalLibrary.RollCallFilterTypes.UNKNOWN;
+                    return GlobalLibrary.RollCallFilterTypes.Unknown;
             }
             set {
                 this.RollCallFilterTypeSys = (int)value;

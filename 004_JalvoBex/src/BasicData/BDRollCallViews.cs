@@ -54,10 +54,10 @@ namespace JalvoBex.BasicData {
         #region Useful Properties
         [IgnoreEquality]
         public UserNameSortOrderModes SortOrderMode {
-            get { return this.SortOrder ? UserNameSortOrderModes.LASTNAME_FIRSTNAME : UserNameSortOrderModes.FIRSTNAME_LASTNAME; }
+            get { return this.SortOrder ? UserNameSortOrderModes.LastNameFirstName : UserNameSortOrderModes.FirstNameLastName; }
             // Any mode other than LASTNAME_FIRSTNAME is stored as false, so it reads back as
             // FIRSTNAME_LASTNAME.
-            set { this.SortOrder = value == UserNameSortOrderModes.LASTNAME_FIRSTNAME; }
+            set { this.SortOrder = value == UserNameSortOrderModes.LastNameFirstName; }
         }
 
         public UserTypeBitLegendModes UserTypeBitLegendMode {
