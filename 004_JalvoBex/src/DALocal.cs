@@ -614,6 +614,7 @@ namespace JalvoBex
             parameters.Add(new Item("FTPPassword", ftpPassword));
             parameters.Add(new Item("FTPSite", ftpSite));
             parameters.Add(new Item("FTPPort", ftpPort));
+            parameters.Add(new Item("FTPDirectory", ftpDirectory));
             parameters.Add(new Item("FTPUpdateFileName", ftpUpdateFileName));
             parameters.Add(new Item("RequiredVersionMajor", requiredVersionMajor));
             parameters.Add(new Item("RequiredVersionMinor", requiredVersionMinor));

@@ -1119,7 +1119,7 @@ namespace JalvoBex
       }
 
       DataSet dsResult, ds = new DataSet();
-      int batchSize = splitQueries && DASettings.EnableBatchSync ? DASettings.BatchSize : 1500;
+      int batchSize = splitQueries && DASettings.EnableBatchSync && DASettings.BatchSize > 0 ? DASettings.BatchSize : 1500;
 
       int totalLoop = (int)Math.Ceiling(queries.Count / (double)batchSize);
 

@@ -477,7 +477,7 @@ namespace JalvoBex
 
                 if (ws.SQLLoadDataAsyncCompleted != null)
                 {
-                    ws.SQLLoadDataAsyncCompleted(new SQLLoadDataCompletedAsyncEventArgs(new JalvoBex.EvtaRioService.SQLLoadDataCompletedEventArgs(new Object[] { results }, ex, false, userState), this.query));
+                    ws.SQLLoadDataAsyncCompleted(new SQLLoadDataCompletedAsyncEventArgs(new JalvoBex.EvtaRioService.SQLLoadDataCompletedEventArgs(new Object[] { null }, ex, false, userState), this.query) { tempResult = results });
                 }
             }
 
@@ -590,12 +590,12 @@ namespace JalvoBex
             }
         }
         
-        DataSet tempResult;
+        internal DataSet tempResult;
         public DataSet Result
         {
             get
             {
-                if (e.Result == null)
+                if (tempResult == null && e.Result == null)
                 {
                     return null;
                 }

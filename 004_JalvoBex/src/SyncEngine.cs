@@ -713,6 +713,7 @@ namespace JalvoBex {
             this.serverUserTypes.Clear();
             this.serverVersions.Clear();
             this.serverCredentials.Clear();
+            this.serverDevices.Clear();
         }
 
         /// <summary>
