@@ -16,7 +16,7 @@ namespace Tests.JalvoBex
     /// <summary>
     /// These share the client's registry settings and DACommon.CurrentObject.
     /// </summary>
-    [Collection("JalvoBex settings")]
+    [Collection("Registry")]
     public class ServerTests
     {
         [Fact]
