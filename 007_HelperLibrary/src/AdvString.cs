@@ -134,7 +134,8 @@ namespace HelperLibrary
         }
       }
 
-      return true;
+      // The value is used up, so whatever is left of the filter may only be a wildcard.
+      return filter.Substring(indexFilter).Trim(_sWildcard).Length == 0;
     }
     /// <summary>
     /// Comares a value and filter and set a filter including the wildcard

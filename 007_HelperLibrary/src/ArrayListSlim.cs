@@ -171,7 +171,7 @@ namespace HelperLibrary
 			if (array == null)
 				throw new PException("Invalid arguments");
 
-			if (Count < 0)
+			if (count < 0)
 				count = array.Length;
 			// This rejects a destination that cannot hold count items when measured from either
 			// start index. For example, with a 5-slot array, count 6 and arrayIndex 0, it throws
@@ -596,9 +596,8 @@ namespace HelperLibrary
 			{
 				throw new PException("Invalid arguments");
 			}
-			// This copies from list index 0 and uses the destination array's length as the element
-			// count.
-			CopyTo(0, array, arrayIndex, array.Length);
+			// This copies the whole list, from list index 0, into array from arrayIndex on.
+			CopyTo(0, array, arrayIndex, Count);
 		}
 
 		/// <summary>
@@ -697,8 +696,8 @@ namespace HelperLibrary
 				}
 				try
 				{
+					result = this.internalArray.Contains(item);
 					this.internalArray.Remove(item);
-					result = true;
 				}
 				finally
 				{
@@ -707,14 +706,14 @@ namespace HelperLibrary
 			}
 			else
 			{
+				result = this.internalArray.Contains(item);
 				this.internalArray.Remove(item);
-				result = true;
 			}
-			if (Removed != null)
+			if (result && Removed != null)
 			{
 				Removed(this, new EventArgs<T>(item));
 			}
-			if (CountChanged != null)
+			if (result && CountChanged != null)
 			{
 				CountChanged(this, new EventArgs<int>(Count));
 			}

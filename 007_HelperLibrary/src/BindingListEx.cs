@@ -47,6 +47,7 @@ namespace HelperLibrary
         {
             _sortDirection = ListSortDirection.Ascending;
             _sortProperty = null;
+            _isSorted = false;
         }
 
         protected override void ApplySortCore(PropertyDescriptor prop,

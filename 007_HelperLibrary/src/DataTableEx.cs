@@ -311,7 +311,7 @@ namespace HelperLibrary
 
 		private static object ConvertFieldValueToValueType(Type fieldType, object fieldValue, string fieldName)
 		{
-			if (fieldType == fieldValue.GetType().BaseType)
+			if (fieldType == fieldValue.GetType())
 			{	//if the type is the same as the object type
 				return fieldValue;
 			}

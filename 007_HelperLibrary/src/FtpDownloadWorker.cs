@@ -134,9 +134,8 @@ namespace HelperLibrary
                     ReportProgress(0, "Downloading ...");
                     n = ftpStream.Read(buff, 0, buffLength);
                     currentLength += n;
-                    // With a length of 0, the division gives Infinity or NaN and Convert.ToInt32
-                    // throws.
-                    ReportProgress(Convert.ToInt32((100.0 * currentLength) / contentLength), "Downloading ...");
+                    // An empty file (length 0) is already complete.
+                    ReportProgress(contentLength > 0 ? Convert.ToInt32((100.0 * currentLength) / contentLength) : 100, "Downloading ...");
                     while (n > 0)
                     {
                         fs.Write(buff, 0, n);

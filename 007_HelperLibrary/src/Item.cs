@@ -415,13 +415,12 @@ namespace HelperLibrary
         #region ICloneable Members
 
         /// <summary>
-        /// The clone is always a non-generic Item, so casting it back to Item&lt;TValue, TTag&gt;
-        /// works only when both type arguments are object. TextFont and reference-type Values and
+        /// The clone has the same type as the original. TextFont and reference-type Values and
         /// Tags are shared with the original.
         /// </summary>
         public virtual object Clone()
         {
-            return new Item(Value,Tag,BackColor,ForeColor,TextFont);
+            return MemberwiseClone();
         }
 
         #endregion

@@ -145,7 +145,8 @@ namespace HelperLibrary
             {
                 // Throws NullReferenceException if set before the constructor has created the
                 // timer.
-                trdTimer.IntervalMilliseconds = tick = value;
+                trdTimer.IntervalMilliseconds = value;
+                tick = value;
             }
         }
 

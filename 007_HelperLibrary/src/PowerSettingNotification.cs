@@ -163,9 +163,9 @@ namespace HelperLibrary
                Marshal.PtrToStructure(m.LParam,
                typeof(POWERBROADCAST_SETTING));
 
-            // The data is taken to begin at the marshaled size of the header.
+            // The data begins at the Data field, right after PowerSetting and DataLength.
             IntPtr pData = IntPtr.Add(m.LParam,
-               Marshal.SizeOf(ps));
+               Marshal.OffsetOf(typeof(POWERBROADCAST_SETTING), "Data").ToInt32());
 
             // The length checks guard the reads below: a scheme change must carry exactly one
             // GUID, and a source change exactly one int.

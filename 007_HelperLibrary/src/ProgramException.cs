@@ -3,8 +3,9 @@ using System;
 namespace HelperLibrary
 {
     /// <summary>
-    /// Message and inner exception are kept in these fields rather than passed to Exception, and
-    /// the members below read them.
+    /// Message and inner exception are kept in these fields, and the members below read them. The
+    /// inner exception is passed to Exception as well, so the chain stays whole through an
+    /// Exception reference.
     /// </summary>
     public class ProgramException : Exception
     {
@@ -20,16 +21,12 @@ namespace HelperLibrary
             this.message = message;
         }
 
-        public ProgramException(string message, Exception innerException)
+        public ProgramException(string message, Exception innerException) : base(message, innerException)
         {
             this.message = message;
             this.innerException = innerException;
         }     
         
-        /// <summary>
-        /// Declared without override, so code holding an Exception reference sees the base
-        /// InnerException, which these constructors never set.
-        /// </summary>
         public Exception InnerException
         {
             get

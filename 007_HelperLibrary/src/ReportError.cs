@@ -186,7 +186,6 @@ namespace HelperLibrary {
 			// MailMessage throws if From or To is null or empty, so both must be set before
 			// sending.
 			MailMessage mailMessage = new MailMessage(this.From, this.To, this.Subject, this.Body);
-			smtpClient.Credentials = CredentialCache.DefaultNetworkCredentials;
 			smtpClient.SendAsync(mailMessage, myGuid);
 			return myGuid;
 		}

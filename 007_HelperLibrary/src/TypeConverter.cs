@@ -158,6 +158,14 @@ namespace HelperLibrary
                 ulong ulongVal;
                 if (TryConvertToUInt64(value, out ulongVal)) { result = ulongVal; return true; }
             }
+            else if (type == typeof(TimeSpan))
+            {
+                // Serialize writes a TimeSpan as ticks, so a whole number is read as ticks first.
+                long longVal;
+                TimeSpan timeSpanVal;
+                if (long.TryParse(value, out longVal)) { result = new TimeSpan(longVal); return true; }
+                if (TimeSpan.TryParse(value, out timeSpanVal)) { result = timeSpanVal; return true; }
+            }
             else if (type.IsEnum)
             {
                 if (TryConvertToEnum(value, type, out result)) { return true; }
