@@ -63,7 +63,7 @@ namespace Tests.HelperLibrary
 
         static LocalServer StartFtpServer(string root)
         {
-            return new LocalServer("vsftpd", port =>
+            return new LocalServer("/usr/sbin/vsftpd", port =>
             {
                 string config = Path.Combine(root, "..", "vsftpd.conf");
                 File.WriteAllText(config, string.Join("\n",
