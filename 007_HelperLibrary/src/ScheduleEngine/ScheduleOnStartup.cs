@@ -31,9 +31,9 @@ namespace HelperLibrary.ScheduleEngine {
         public override DateTime? NextRuntime {
             get {
                 if (Engine != null) {
-                    // Once a run is stamped at or after the engine's first start, the schedule is
+                    // Once a run is stamped at or after the engine's latest start, the schedule is
                     // spent until the next start. With no stamp or no start date, it is still due.
-                    if (LastRuntimeStamp != null && Engine.FirstStartDate != null && LastRuntimeStamp.Value >= Engine.FirstStartDate.Value) {
+                    if (LastRuntimeStamp != null && Engine.StartDate != null && LastRuntimeStamp.Value >= Engine.StartDate.Value) {
                         return null;
                     }
 

@@ -179,9 +179,12 @@ namespace HelperLibrary.ScheduleEngine
             }
             if (monthsToSighDate > 0)
                 currDateTime = currDateTime.AddMonths((int)Math.Floor(monthsToSighDate / RecursEveryPeriod) * RecursEveryPeriod);
-            while (currDateTime < dt)
+            // Month stepping keeps the first run's day number, so in WeekOrder mode the Week-th
+            // SelectedDay of each month reached is compared and returned.
+            DateTime runDay;
+            while ((runDay = MonthlyFrequencyType == ScheduleMonthlyFrequencyType.WeekOrder ? EMDateTime.GetDay(currDateTime, Week, SelectedDay) ?? currDateTime : currDateTime) < dt)
                 currDateTime = currDateTime.AddMonths(RecursEveryPeriod);
-            return currDateTime;
+            return runDay;
         }
         #region Implements
         public override DateTime? NextRuntime

@@ -204,7 +204,7 @@ namespace HelperLibrary.ScheduleEngine
                         // valid day.
                         if (sighDate.TotalMilliseconds < MillisecondsRuntimeAccuracy || currDateTime > actualStartTime.Add(new TimeSpan(DailyEndTime.Value.Hours, DailyEndTime.Value.Minutes, DailyEndTime.Value.Seconds)))
                         {
-                            currDateTime = GetNearestValidDate(currDateTime.AddDays(1)).Add(new TimeSpan(DailyStartTime.Value.Hours, DailyStartTime.Value.Minutes, DailyStartTime.Value.Seconds));
+                            currDateTime = GetNearestValidDate(actualStartTime.AddDays(1)).Add(new TimeSpan(DailyStartTime.Value.Hours, DailyStartTime.Value.Minutes, DailyStartTime.Value.Seconds));
                         }
                     }
                 }

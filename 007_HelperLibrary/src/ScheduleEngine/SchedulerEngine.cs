@@ -788,8 +788,8 @@ namespace HelperLibrary.ScheduleEngine
                 try
                 {
                     // Removing through the schedule also removes from AllActions during this loop,
-                    // which shifts later indices.
-                    for (int i = 0; i < this.AllActions.Count; i++)
+                    // so it walks backwards and the indices still to visit do not shift.
+                    for (int i = this.AllActions.Count - 1; i >= 0; i--)
                     {
                         if (this.AllActions[i] is T)
                         {
@@ -827,7 +827,7 @@ namespace HelperLibrary.ScheduleEngine
             {
                 try
                 {
-                    compare.Analyze<IScheduleAction>(this.GetAllActions<T>(), actions);
+                    compare.Analyze(this.GetAllActions<T>(), actions);
 
                     #region new actions
 
@@ -914,7 +914,7 @@ namespace HelperLibrary.ScheduleEngine
             {
                 try
                 {
-                    compare.Analyze<ScheduleBase>(this.Schedules, newSchedules);
+                    compare.Analyze(this.Schedules, newSchedules);
 
                     #region new schedules
 
