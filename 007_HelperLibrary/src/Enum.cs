@@ -50,28 +50,6 @@ namespace HelperLibrary
     }
 
     /// <summary>
-    /// Running state of a monitor
-    /// </summary>
-    public enum State
-    {
-        Stopped,
-        Started
-    }
-
-    /// <summary>
-    /// Service start type; the numbers are those of the service's Start registry value
-    /// </summary>
-    public enum ServiceStartupType
-    {
-        Null = -1,
-        Boot = 0,
-        System = 1,
-        Automatic = 2,
-        Manual = 3,
-        Disabled = 4
-    }
-
-    /// <summary>
     /// Column data types for sorting; the numbers are the setting value type codes
     /// (GlobalLibrary.SettingValueTypes) that a column Tag's SettingValueTypeSys holds.
     /// ULONG and DECIMAL have no such code.
