@@ -210,7 +210,7 @@ namespace HelperLibrary
         if (selectedItem != null)
           SelectedItemTag = Convert.ToInt32(selectedItem.Value);
         else
-          SelectedItem = 0;
+          SelectedIndex = 0;
       }
       finally
       {

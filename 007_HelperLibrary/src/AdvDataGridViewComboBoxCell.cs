@@ -32,7 +32,7 @@ namespace HelperLibrary
             {
                 foreach (object item in this.Items)
                 {
-                    if (item.Equals(this.FormattedValue))
+                    if (item.ToString().Equals(this.FormattedValue))
                     {
                         return item;
                     }
@@ -117,7 +117,7 @@ namespace HelperLibrary
                 foreach (object item in this.Items)
                 {
                     index++;
-                    if (item.Equals(this.FormattedValue))
+                    if (item.ToString().Equals(this.FormattedValue))
                     {
                         return index;
                     }

@@ -386,7 +386,7 @@ namespace HelperLibrary
             {
                 return null;
             }
-            return ((IFormattable)Value).ToString(format,formatProvider);
+            return Value is IFormattable ? ((IFormattable)Value).ToString(format,formatProvider) : Value.ToString();
         }
 
         #endregion
