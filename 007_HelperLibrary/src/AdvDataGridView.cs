@@ -515,7 +515,7 @@ namespace HelperLibrary
                         else
                         {
                             Sort(new TwoColumnComparer(dataGridViewColumn.Name,
-                                (SortOrder)direction, dataGridViewColumn.Name, (SortOrder)direction));
+                                ToSortOrder(direction), dataGridViewColumn.Name, ToSortOrder(direction)));
                         }
                     }
                     else
@@ -547,7 +547,7 @@ namespace HelperLibrary
                         if ((PropertyInfo)null == colTagProperty && Application.ProductName.Contains("iosk"))
                         {
                             Sort(new TwoColumnComparer(dataGridViewColumn.Name,
-                                (SortOrder)direction, dataGridViewColumn.Name, (SortOrder)direction));
+                                ToSortOrder(direction), dataGridViewColumn.Name, ToSortOrder(direction)));
                             return;
                         }
 
@@ -583,8 +583,9 @@ namespace HelperLibrary
                         }
                         if (string.IsNullOrEmpty(_previousSortColumHistory1))
                         {
+                            _sortOrder = ToSortOrder(direction);
                             Sort(new TwoColumnComparer(dataGridViewColumn.Name,
-                            (SortOrder)direction, dataGridViewColumn.Name, (SortOrder)direction));
+                            ToSortOrder(direction), dataGridViewColumn.Name, ToSortOrder(direction)));
                             _previousSortColumHistory1 = dataGridViewColumn.Name;
                         }
                         else
@@ -597,7 +598,7 @@ namespace HelperLibrary
                                 if (string.IsNullOrEmpty(_previousSortColumHistory2))
                                 {
                                     Sort(new TwoColumnComparer(dataGridViewColumn.Name,
-                                    (SortOrder)direction, dataGridViewColumn.Name, (SortOrder)direction));
+                                    ToSortOrder(direction), dataGridViewColumn.Name, ToSortOrder(direction)));
                                 }
                                 else
                                 {
@@ -637,14 +638,23 @@ namespace HelperLibrary
                 {
                     // Any failure in the history logic falls back to a plain single-column sort,
                     // so a click still sorts something.
+                    // A bound grid can't sort with a comparer; its data source sorts the column.
                     ex.ToString();
-                    Sort(new TwoColumnComparer(dataGridViewColumn.Name,
-                        (SortOrder)direction, dataGridViewColumn.Name, (SortOrder)direction));
+                    if (DataSource != null)
+                        base.Sort(dataGridViewColumn, direction);
+                    else
+                        Sort(new TwoColumnComparer(dataGridViewColumn.Name,
+                            ToSortOrder(direction), dataGridViewColumn.Name, ToSortOrder(direction)));
                 }
             }
             // Reset on every exit path except early returns, so the next programmatic sort is not
             // treated as a click.
             _sortFromColumnClick = false;
+        }
+
+        private static SortOrder ToSortOrder(ListSortDirection direction)
+        {
+            return direction == ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending;
         }
 
         private SortOrder GetSortOrderFromHistory(string columnName)
@@ -1044,11 +1054,12 @@ namespace HelperLibrary
                     e.Graphics.DrawRectangle(new Pen(Color.FromArgb(224, 224, 224)), rect);
 
 
-                    // The arrow follows this control's own sort state first. Without one, it falls
-                    // back to the base glyph, for example for bound-grid sorts.
+                    // The arrow follows this control's own sort order, which falls back to the base
+                    // order, for example for bound-grid sorts. Without a sorted column, it shows the
+                    // base glyph.
                     if (sortedColumn != null && sortedColumn.Index == e.ColumnIndex)
                     {
-                        ColumnHeaderPainter.DrawSortArrow(e.Graphics, _sortOrder, e.CellBounds, gradientTextColor);
+                        ColumnHeaderPainter.DrawSortArrow(e.Graphics, SortOrder, e.CellBounds, gradientTextColor);
                     }
                     else if (sortedColumn == null && e.ColumnIndex >= 0 && Columns[e.ColumnIndex].HeaderCell != null)
                     {
