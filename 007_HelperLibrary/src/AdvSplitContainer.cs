@@ -27,9 +27,9 @@ namespace HelperLibrary
         /// </summary>
         public void ApplySplitterDistanceEx()
         {
-            // GetType returns the runtime type, so a derived class may supply its own non-public
-            // ApplySplitterDistance.
-            MethodInfo me = GetType().GetMethod("ApplySplitterDistance", BindingFlags.Instance | BindingFlags.NonPublic);
+            // ApplySplitterDistance is private to SplitContainer, so it is looked up on that type;
+            // a lookup on a derived type can't see it.
+            MethodInfo me = typeof(SplitContainer).GetMethod("ApplySplitterDistance", BindingFlags.Instance | BindingFlags.NonPublic);
 
             // If no such method is found, the call does nothing instead of throwing.
             if (me != null)

@@ -26,9 +26,9 @@ namespace HelperLibrary.ExtendableHTMLGrid
             attributes = "";
             if (!string.IsNullOrEmpty(clientSideFields))
             {
-                // The attribute text is wrapped in quotes; it comes from HTML-encoded data-*
-                // attributes.
-                attributes = string.Format(" \"{0}\"", clientSideFields);
+                // The attribute text is already HTML-encoded data-* attributes, each with its
+                // leading space.
+                attributes = clientSideFields;
             }
             // return the updated adapter container with attributes and the formatted adapter
             return string.Format(adapterItemBase, c.Id, attributes, adapterView);

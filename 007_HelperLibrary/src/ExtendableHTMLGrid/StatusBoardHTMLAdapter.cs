@@ -43,7 +43,7 @@ namespace HelperLibrary.ExtendableHTMLGrid
             attributes = "";
             if (!string.IsNullOrEmpty(clientSideFields))
             {
-                attributes = string.Format(" \"{0}\"", clientSideFields);
+                attributes = clientSideFields;
             }
             // return the updated adapter container with attributes and the formatted adapter
             return string.Format(adapterItemBase, c.UserSys, HttpUtility.HtmlEncode(c.Groups), HttpUtility.HtmlEncode(c.UserID), c.UserType, attributes, adapterView);
