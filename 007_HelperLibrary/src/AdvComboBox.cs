@@ -17,6 +17,8 @@ namespace HelperLibrary
       // DrawItem only fires in an owner-draw mode.
       this.DrawMode = DrawMode.OwnerDrawFixed;
       DrawItem += new DrawItemEventHandler(OnDrawItem);
+      SelectedIndexChanged += new EventHandler(OnSelectedIndexChanged);
+      DropDown += new EventHandler(OnDropDown);
       // By default the item border matches the window background.
       BorderItemColor = SystemColors.Window;
 		}
