@@ -17,6 +17,8 @@ namespace HelperLibrary
       // DrawItem only fires in an owner-draw mode.
       this.DrawMode = DrawMode.OwnerDrawFixed;
       DrawItem += new DrawItemEventHandler(OnDrawItem);
+      SelectedIndexChanged += new EventHandler(OnSelectedIndexChanged);
+      DropDown += new EventHandler(OnDropDown);
       // By default the item border matches the window background.
       BorderItemColor = SystemColors.Window;
 		}
@@ -210,7 +212,7 @@ namespace HelperLibrary
         if (selectedItem != null)
           SelectedItemTag = Convert.ToInt32(selectedItem.Value);
         else
-          SelectedItem = 0;
+          SelectedIndex = 0;
       }
       finally
       {
