@@ -7,6 +7,16 @@ using Xunit;
 
 namespace Tests.HelperLibrary
 {
+    [CollectionDefinition("HelperLibrary scheduler", DisableParallelization = true)]
+    public class HelperLibraryScheduler
+    {
+    }
+
+    /// <summary>
+    /// The engine polls on its own thread once a second; these run alone so that a busy thread
+    /// pool does not delay its polls past a due time.
+    /// </summary>
+    [Collection("HelperLibrary scheduler")]
     public class ScheduleEngineTests
     {
         class Marked : ScheduleAction
