@@ -40,12 +40,13 @@ namespace SerialPortLibrary
         #region Constructor
 
         /// <summary>
-        /// This constructor skips Init, so the hidden events are never forwarded for ports made
+        /// This constructor calls Init, so the hidden events are forwarded for ports made
         /// this way.
         /// </summary>
         public EBSerialPort()
             : base()
         {
+            Init();
         }
         public EBSerialPort(IContainer container)
             : base(container)
