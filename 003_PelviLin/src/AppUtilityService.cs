@@ -159,12 +159,14 @@ namespace PelviLin
       {
         // Only valid inside a service call made over a duplex channel. Anywhere else,
         // OperationContext.Current is null and the resulting exception is logged.
-        callback = OperationContext.Current.GetCallbackChannel<IAppUtilityCallbackService>();
-        // Clears the subscription when the client's channel closes. This clears whatever callback
-        // is current, even if a newer client has since subscribed.
+        var subscribed = OperationContext.Current.GetCallbackChannel<IAppUtilityCallbackService>();
+        callback = subscribed;
+        // Clears the subscription when the client's channel closes, but only if that client's
+        // callback is still the current one.
         OperationContext.Current.Channel.Closed += (s, e) =>
         {
-          Unsubscribe();
+          if (callback == subscribed)
+            Unsubscribe();
         };
       }
       catch (Exception ex)
