@@ -118,8 +118,17 @@ namespace PelviLin
     {
       // Dropping the reference makes the next access build a new ServiceHost around the same
       // service instance, since a closed ServiceHost cannot be reopened.
-      this.appUtilityHostService?.Close();
-      this.appUtilityHostService = null;
+      try
+      {
+        if (this.appUtilityHostService?.State == CommunicationState.Faulted)
+          this.appUtilityHostService.Abort();
+        else
+          this.appUtilityHostService?.Close();
+      }
+      finally
+      {
+        this.appUtilityHostService = null;
+      }
     }
 
     private ServiceHost appUtilityHostService;
