@@ -199,7 +199,10 @@ namespace JalvoBex.BasicData
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public int GetHashCode(object obj)
         {
-            // Null hashes to 0; anything else uses the object's own GetHashCode.
+            // Null hashes to 0; a credential hashes by its sys value, anything else uses the object's own GetHashCode.
+            var credential = obj as BDAccessControlCredential;
+            if (credential != null)
+                return credential.accessControlCredentialSys.GetHashCode();
             return obj?.GetHashCode() ?? 0;
         }
         #endregion
