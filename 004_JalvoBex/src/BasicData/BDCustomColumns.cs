@@ -178,11 +178,14 @@ namespace JalvoBex.BasicData
 			return objectComparer.AreIdentical(x, y);
 		}
 		/// <summary>
-		/// The hash is the object's own GetHashCode, while Equals compares fields. Field-equal
-		/// instances can therefore get different hashes.
+		/// The hash of an instance is taken from its CustomColumnSys field, which Equals also
+		/// compares, so field-equal instances get the same hash.
 		/// </summary>
 		public int GetHashCode(object obj)
 		{
+			BDCustomColumns column = obj as BDCustomColumns;
+			if (column != null)
+				return column.customColumnSys.GetHashCode();
 			if (obj != null)
 				return obj.GetHashCode();
 			return 0;
