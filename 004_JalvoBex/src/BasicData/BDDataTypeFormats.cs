@@ -98,6 +98,9 @@ namespace JalvoBex.BasicData
         }
         public int GetHashCode(object obj)
         {
+            BDDataTypeFormats other = obj as BDDataTypeFormats;
+            if (other != null)
+                return other.dataTypeFormatSys ^ (other.settingValueTypeSys * 397) ^ (other.dataTypeFormatName ?? string.Empty).GetHashCode() ^ (other.format ?? string.Empty).GetHashCode();
             if (obj != null)
                 return obj.GetHashCode();
             return 0;
