@@ -175,7 +175,11 @@ namespace JalvoBex.BasicData
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public int GetHashCode(object obj)
         {
-            // Null hashes to 0; anything else uses the object's own GetHashCode.
+            // Null hashes to 0; a device hashes by its DeviceSys, which Equals also compares,
+            // anything else uses the object's own GetHashCode.
+            var device = obj as BDDevices;
+            if (device != null)
+                return device.DeviceSys.GetHashCode();
             return obj?.GetHashCode() ?? 0;
         }
 
