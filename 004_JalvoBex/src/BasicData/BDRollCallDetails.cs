@@ -122,10 +122,13 @@ namespace JalvoBex.BasicData {
         }
 
         /// <summary>
-        /// Hashes by the object's own GetHashCode, not by the fields Equals compares, so two
-        /// entries Equals calls identical can still land in different hash buckets.
+        /// Hashes by RollCallDetailSys, one of the fields Equals compares, so two entries
+        /// Equals calls identical land in the same hash bucket.
         /// </summary>
         public int GetHashCode(object obj) {
+            BDRollCallDetails details = obj as BDRollCallDetails;
+            if (details != null)
+                return details.RollCallDetailSys.GetHashCode();
             return obj == null ? 0 : obj.GetHashCode();
         }
         #endregion
