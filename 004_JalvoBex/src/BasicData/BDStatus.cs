@@ -253,8 +253,9 @@ namespace JalvoBex.BasicData {
         }
 
         public int GetHashCode(object obj) {
-            // Uses the object's own hash, not the compared fields.
-            return obj == null ? 0 : obj.GetHashCode();
+            // Uses StatusSys, one of the compared fields, so equal statuses hash alike.
+            BDStatus status = obj as BDStatus;
+            return obj == null ? 0 : status != null ? status.StatusSys.GetHashCode() : obj.GetHashCode();
         }
         #endregion
 
