@@ -99,7 +99,10 @@ namespace JalvoBex.BasicData {
         }
 
         public int GetHashCode(object obj) {
-            // Uses the object's own hash rather than the compared fields.
+            // Uses fields that Equals compares, so equal items share a hash.
+            BDStatusTypes item = obj as BDStatusTypes;
+            if (item != null)
+                return unchecked(item.statusTypeSys ^ (item.organizationSys * 397));
             return obj == null ? 0 : obj.GetHashCode();
         }
         #endregion
