@@ -486,13 +486,14 @@ namespace JalvoBex.BasicData
 
         /// <summary>
         /// Equality goes through the shared ObjectComparer rather than by reference. GetHashCode
-        /// uses the object's own hash code, which may not agree with that equality.
+        /// hashes by UserSys, one of the compared fields, so it always agrees with that equality.
         /// </summary>
         public new bool Equals(object x, object y) {
             return objectComparer.AreIdentical(x, y);
         }
         public int GetHashCode(object obj) {
-            return (obj == null ? 0 : obj.GetHashCode());
+            BDUsersStatuses status = obj as BDUsersStatuses;
+            return (obj == null ? 0 : status != null ? status.UserSys.GetHashCode() : obj.GetHashCode());
         }
         #endregion
     }
