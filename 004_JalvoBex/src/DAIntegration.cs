@@ -79,9 +79,9 @@ namespace JalvoBex
 
                     foreach (IntegrationSettingInternal s in groupSettings)
                     {
-                        item.UserName = groupSettings.Find(x => x.SettingName == "User Name").SettingValue;
-                        item.Password = groupSettings.Find(x => x.SettingName == "Password").SettingValue;
-                        item.Directory = groupSettings.Find(x => x.SettingName == "Directory").SettingValue;
+                        item.UserName = groupSettings.Where(x => x.SettingName == "User Name").Select(x => x.SettingValue).FirstOrDefault();
+                        item.Password = groupSettings.Where(x => x.SettingName == "Password").Select(x => x.SettingValue).FirstOrDefault();
+                        item.Directory = groupSettings.Where(x => x.SettingName == "Directory").Select(x => x.SettingValue).FirstOrDefault();
                     }
 
                     retVal.Add(item);
