@@ -832,23 +832,48 @@ namespace JalvoBex
       }
 
       ArrayList<int> dateColumnsList = new ArrayList<int>();
-      DataTable dt = ds.Tables[0];
 
-      if (dateColumns != null)
+      foreach (DataTable dt in ds.Tables)
       {
-        int index;
+        dateColumnsList.Clear();
 
-        foreach (string columnName in dateColumns)
+        if (dateColumns != null)
         {
-          index = dt.Columns.IndexOf(columnName);
-          if (index >= 0)
+          int index;
+
+          foreach (string columnName in dateColumns)
           {
-            dateColumnsList.Add(index);
+            index = dt.Columns.IndexOf(columnName);
+            if (index >= 0)
+            {
+              dateColumnsList.Add(index);
+            }
+          }
+          dateColumnsList.Sort();
+        }
+
+        if (autoDetectDateTimeColumns)
+        {
+          foreach (DataColumn dc in dt.Columns)
+          {
+            if (dc.DataType == typeof(DateTime) &&
+              String.Compare(dc.Caption, "DOB", true) != 0 &&
+              String.Compare(dc.Caption, "ServerTime", true) != 0 &&
+              dateColumnsList.BinarySearch(dc.Ordinal) < 0)
+            {
+              dateColumnsList.BinaryAdd(dc.Ordinal);
+            }
+          }
+        }
+
+        foreach (DataRow dr in dt.Rows)
+        {
+          foreach (int i in dateColumnsList)
+          {
+            dr[i] = this.DateOffsetObj(dr[i], isGoingToServer);
           }
         }
       }
-
-      this.ApplyDateOffsetCalculations(autoDetectDateTimeColumns, isGoingToServer, ref ds, dateColumnsList.ToArray());
     }
 
     protected void ApplyDateOffsetCalculations(bool autoDetectDateTimeColumns,
