@@ -53,7 +53,16 @@ namespace JalvoBex
                     return new DateTime((long)settingValue);
                 return null;
             }
-            set { if (LastSynchDate != value) SetRegistryValue("LastSynchDate", value?.Ticks); }
+            set
+            {
+                if (LastSynchDate != value)
+                {
+                    if (value == null)
+                        DeleteRegistryValue("LastSynchDate", Registry.CurrentUser, EBRegistryKey.Substring(EBRegistryKey.IndexOf('\\') + 1));
+                    else
+                        SetRegistryValue("LastSynchDate", value.Value.Ticks);
+                }
+            }
         }
         
         public static int OrganizationSys
@@ -75,7 +84,16 @@ namespace JalvoBex
                 var value = GetRegistryValue("ServerTimeZoneOffSet");
                 return value == null ? (int?)null : Convert.ToInt32(value);
             }
-            set { if (ServerTimeZoneOffSet != value) SetRegistryValue("ServerTimeZoneOffSet", value); }
+            set
+            {
+                if (ServerTimeZoneOffSet != value)
+                {
+                    if (value == null)
+                        DeleteRegistryValue("ServerTimeZoneOffSet", Registry.CurrentUser, EBRegistryKey.Substring(EBRegistryKey.IndexOf('\\') + 1));
+                    else
+                        SetRegistryValue("ServerTimeZoneOffSet", value.Value);
+                }
+            }
         }
         
         public static string LocalDBVersion
