@@ -59,6 +59,7 @@ namespace JalvoBex {
         private ArrayListSlim<SyncEngineRunMode> nextRunModeList = new ArrayListSlim<SyncEngineRunMode>(true, 100);
         private DAServer daServer = new DAServer();
         private DALocal daLocal = new DALocal(null);
+        private List<string> pendingLocalSyncQueries = new List<string>();
 
         #endregion Private Members
     
@@ -381,23 +382,25 @@ namespace JalvoBex {
 
         /// <summary>
         /// All server statements from the helpers go out in one batch, and the helpers build them
-        /// in this order. Each helper has already reset its local sync-required flags before this
-        /// batch is sent.
+        /// in this order. The helpers' local statements that reset the sync-required flags run
+        /// after this batch has been sent.
         /// </summary>
         protected virtual void UploadLocalChangesToServer() {
             var resultQueries = new List<string>();
+            pendingLocalSyncQueries.Clear();
             resultQueries.AddRange(UploadRollCallChangesToServer());
             resultQueries.AddRange(UploadLocalUserGroupsChangesToServer());
             resultQueries.AddRange(UploadRollCallViewChangesToServer());
             resultQueries.AddRange(UpdateDeviceSyncHistoryTable());
             resultQueries.AddRange(UpdateIotDeviceSyncTable());
             daServer.LoadSQL(resultQueries, false, true);
+            daLocal.ExecuteNonQuery(pendingLocalSyncQueries);
         }
 
         /// <summary>
         /// For each local user flagged for sync, it queues the group change and the location
-        /// change, and blank statements are skipped. The local flags are reset here, before the
-        /// server batch is sent.
+        /// change, and blank statements are skipped. The local flags are reset by
+        /// UploadLocalChangesToServer after the server batch is sent.
         /// </summary>
         private List<string> UploadLocalUserGroupsChangesToServer() {
             var resultQueries = new List<string>();
@@ -413,7 +416,7 @@ namespace JalvoBex {
 
                 executeQueries.Add(daLocal.UpdateUsersStatusesSyncRequiredQuery(localUserGroups.ContactSys, false));
             }
-            daLocal.ExecuteNonQuery(executeQueries);
+            pendingLocalSyncQueries.AddRange(executeQueries);
             return resultQueries;
         }
 
@@ -457,7 +460,7 @@ namespace JalvoBex {
                 queries.Add(daLocal.UpdateRollCallViewSyncRequiredQuery(item.RollCallViewSys, item.DateUpdated, false));
             }
 
-            daLocal.ExecuteNonQuery(queries);
+            pendingLocalSyncQueries.AddRange(queries);
             return result;
         }
 
@@ -519,7 +522,7 @@ namespace JalvoBex {
             // local batch.
             queries.Add(daLocal.CleanUpRollCallsQuery());
 
-            daLocal.ExecuteNonQuery(queries);
+            pendingLocalSyncQueries.AddRange(queries);
             return result;
         }
 
