@@ -63,9 +63,17 @@ namespace AllaTor {
 
     public void Close() {
       if (appUtilityServiceClient != null) {
-        appUtilityServiceClient.Unsubscribe();
-        appUtilityServiceClient.Close();
-        appUtilityServiceClient = null;
+        try {
+          appUtilityServiceClient.Unsubscribe();
+          appUtilityServiceClient.Close();
+        }
+        catch (Exception ex) {
+          Trace.WriteLine(ex.ToString());
+          appUtilityServiceClient.Abort();
+        }
+        finally {
+          appUtilityServiceClient = null;
+        }
       }
     }
 
