@@ -154,15 +154,28 @@ namespace HelperLibrary
         protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates elementState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
         {
             base.Paint(graphics, clipBounds, cellBounds, rowIndex, elementState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
-            if (SelectedItem is Item)
+            int paintIndex = IndexOfFormattedValue(formattedValue);
+            if (paintIndex >= 0 && Items[paintIndex] is Item)
             {
                 // Leaves about 20 pixels on the right uncovered so the dropdown button painted by
                 // the base stays visible.
                 Rectangle rect = new Rectangle(cellBounds.X + 2, cellBounds.Y + 2, cellBounds.Width - 22, cellBounds.Height - 6);
                 // Repaints the selected entry over the base text so a closed cell shows the
                 // entry's own colours.
-                editingControl_DrawItem(null, new DrawItemEventArgs(graphics, cellStyle.Font, rect, SelectedIndex, DrawItemState.Default));
+                editingControl_DrawItem(null, new DrawItemEventArgs(graphics, cellStyle.Font, rect, paintIndex, DrawItemState.Default));
             }
+        }
+
+        private int IndexOfFormattedValue(object formattedValue)
+        {
+            for (int i = 0; i < Items.Count; i++)
+            {
+                if (Items[i].ToString().Equals(formattedValue))
+                {
+                    return i;
+                }
+            }
+            return -1;
         }
 
         public void Fill(DataTable data, string ColumnName, string ColumnValue, string ColumnBackColor, string ColumnForeColor)
@@ -234,6 +247,10 @@ namespace HelperLibrary
                     // The editing control is shared between cells, so this handler must be removed
                     // in DetachEditingControl or it would pile up.
                     cb.DrawItem += editingControl_DrawItem;
+                }
+                else
+                {
+                    cb.DrawMode = DrawMode.Normal;
                 }
             }
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
