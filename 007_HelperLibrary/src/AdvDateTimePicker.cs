@@ -2267,7 +2267,8 @@ namespace HelperLibrary
     }
 
     /// <summary>
-    /// Returns the parts the current format shows, each mapped to the format for its own box.
+    /// Returns the parts the current format shows, plus the checkbox part when the checkbox is in
+    /// the row, each mapped to the format for its own box.
     /// Callers enumerate it expecting format order: tab order, the first part to select, and the
     /// order of error focus all come from it.
     /// </summary>
@@ -2279,6 +2280,10 @@ namespace HelperLibrary
       DateTimeFormatInfo dtFormat = CultureInfo.CurrentCulture.DateTimeFormat;
 
       strFullFormat = GetFullFormat();
+
+      // The checkbox part comes first when the checkbox is in the row.
+      if (AllowNull && ShowCheckBox)
+        result.Add(DateTimeParts.None, string.Empty);
 
       // The format is split on culture and common separators, and only tokens that exactly match a
       // known part are kept. For example, "dddd" or "yyyyy" add no part. The first occurrence of
