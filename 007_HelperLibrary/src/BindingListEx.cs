@@ -131,8 +131,8 @@ namespace HelperLibrary
                 return 0;
             }
 
-            // If right null is greater
-            if (rhsValue == null)
+            // If right is null or DBNull, left is greater
+            if (rhsValue == null || rhsValue == DBNull.Value)
                 return 1;
 
             // Check for comparable object
