@@ -97,6 +97,8 @@ namespace HelperLibrary
             else if (!useBuiltInComparer)
                 throw new PException("Invalid IEqualityComparer");
 
+            ListA.Clear();
+            ListB.Clear();
             if (listA != null)
                 ListA.AddRange(listA);
 
@@ -561,13 +563,37 @@ namespace HelperLibrary
                 }
             }
 
+            IComparer<T> keyComparer = comparer ?? System.Collections.Generic.Comparer<T>.Default;
             idxB = 0;
-            // This loop pairs AAndInB and BAndInA by position and stops at the shorter list, so
-            // extra items on the longer side land in no equality list. With duplicate keys the
-            // positions shift: AAndInB={1,1,2} and BAndInA={1,2} pair the second 1 with 2 and
-            // leave A's 2 unpaired.
-            for (int idxA = 0; idxA < AAndInB.Count && idxB < BAndInA.Count; idxA++, idxB++)
+            // This loop walks AAndInB and BAndInA in key order and pairs items with the same key.
+            // When one side has more items for a key, each extra item is compared with the last
+            // item of that key on the other side and is added on its own side only.
+            for (int idxA = 0; idxA < AAndInB.Count || idxB < BAndInA.Count; )
             {
+                int order = idxA >= AAndInB.Count ? 1
+                    : idxB >= BAndInA.Count ? -1
+                    : keyComparer.Compare(AAndInB[idxA], BAndInA[idxB]);
+
+                if (order < 0)
+                {
+                    if (EqualityCompare(AAndInB[idxA], BAndInA[idxB - 1], eqComparer))
+                        AEqualB.Add(AAndInB[idxA]);
+                    else
+                        ANotEqualB.Add(AAndInB[idxA]);
+                    idxA++;
+                    continue;
+                }
+
+                if (order > 0)
+                {
+                    if (EqualityCompare(AAndInB[idxA - 1], BAndInA[idxB], eqComparer))
+                        BEqualA.Add(BAndInA[idxB]);
+                    else
+                        BNotEqualA.Add(BAndInA[idxB]);
+                    idxB++;
+                    continue;
+                }
+
                 if (EqualityCompare(AAndInB[idxA], BAndInA[idxB], eqComparer))
                 {
                     AEqualB.Add(AAndInB[idxA]);
@@ -578,6 +604,8 @@ namespace HelperLibrary
                     ANotEqualB.Add(AAndInB[idxA]);
                     BNotEqualA.Add(BAndInA[idxB]);
                 }
+                idxA++;
+                idxB++;
             }
 
         }
