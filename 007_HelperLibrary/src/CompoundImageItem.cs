@@ -480,7 +480,7 @@ namespace HelperLibrary
                 // fade the reflection to the bottom as asked. This is done by drawing a rectangle with a gradient
                 // brush back over the drawn reflection.
                 using (LinearGradientBrush fadeBrush = new LinearGradientBrush(drawingDestRect,
-                       Color.FromArgb(255 - reflectivity, backgroundColor), backgroundColor, 90f, false))
+                       Color.FromArgb(Math.Max(0, 255 - reflectivity), backgroundColor), backgroundColor, 90f, false))
                 {
                     // fill the entire lower rectangle with the gradient.
                     g.FillRectangle(fadeBrush, drawingDestRect);
