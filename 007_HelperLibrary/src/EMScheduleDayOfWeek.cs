@@ -1,4 +1,3 @@
-using System.Globalization;
 using HelperLibrary.ScheduleEngine;
 
 namespace HelperLibrary
@@ -16,7 +15,7 @@ namespace HelperLibrary
 		{
 			ScheduleDayOfWeek result = ScheduleDayOfWeek.Empty;
 
-			int dayIndex = (int)CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
+			int dayIndex = (int)System.DayOfWeek.Monday;
 
 			for (int index = 0; index < NumberOfWorkingDays; index++)
 				result |= EMDayOfWeek.ToScheduleDayOfWeek((System.DayOfWeek)((dayIndex + index) % 7));
@@ -31,7 +30,7 @@ namespace HelperLibrary
 		{
 			ScheduleDayOfWeek result = ScheduleDayOfWeek.Empty;
 
-			int dayIndex = (int)CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek + NumberOfWorkingDays;
+			int dayIndex = (int)System.DayOfWeek.Monday + NumberOfWorkingDays;
 
 			for (int index = 0; index < 7 - NumberOfWorkingDays; index++)
 				result |= EMDayOfWeek.ToScheduleDayOfWeek((System.DayOfWeek)((dayIndex + index) % 7));
