@@ -238,8 +238,8 @@ namespace HelperLibrary
         }
 
         /// <summary>
-        /// Sets Cancel when the user cancels the prompt; otherwise the backup is deleted, because a
-        /// normal exit needs no restore.
+        /// Sets Cancel when the user cancels the prompt or the chosen save does not complete;
+        /// otherwise the backup is deleted, because a normal exit needs no restore.
         /// </summary>
         public void OnExit(ref bool Cancel)
         {
@@ -252,7 +252,14 @@ namespace HelperLibrary
                     return;
                 }
                 if (r == DialogResult.Yes)
+                {
                     OnSave();
+                    if (Changed)
+                    {
+                        Cancel = true;
+                        return;
+                    }
+                }
             }
 
             if (EnableBackup && BackupFileName != null)
