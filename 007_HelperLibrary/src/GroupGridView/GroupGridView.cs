@@ -81,6 +81,7 @@ namespace HelperLibrary.GroupGridView
             if (dataSource == null)
             {
                 this.dataSource = null;
+                this.Rows.Clear();
                 if (this.AutoGenerateColumns)
                     this.Columns.Clear();
             }
@@ -179,13 +180,15 @@ namespace HelperLibrary.GroupGridView
                     Rectangle r = new Rectangle(prevControl.Location, prevControl.Size);
                     Rectangle drawingSize = new Rectangle(0, 0, r.Width, r.Height);
 
-                    Bitmap lbmp = new Bitmap(firstNonTransBack.ClientRectangle.Width, firstNonTransBack.ClientRectangle.Height);
+                    using (Bitmap lbmp = new Bitmap(firstNonTransBack.ClientRectangle.Width, firstNonTransBack.ClientRectangle.Height))
+                    {
+                        using (Graphics g1 = Graphics.FromImage(lbmp))
+                        {
+                            g1.DrawImage(firstNonTransBack.BackgroundImage, firstNonTransBack.ClientRectangle);
+                        }
 
-                    Graphics g1 = Graphics.FromImage(lbmp);
-
-                    g1.DrawImage(firstNonTransBack.BackgroundImage, firstNonTransBack.ClientRectangle);
-
-                    graphics.DrawImage(lbmp, drawingSize, r, GraphicsUnit.Pixel);
+                        graphics.DrawImage(lbmp, drawingSize, r, GraphicsUnit.Pixel);
+                    }
                 }
                 else
                 {
