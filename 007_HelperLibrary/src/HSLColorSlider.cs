@@ -40,8 +40,8 @@ namespace HelperLibrary
         protected override void SetPercent(float percent)
         {
             base.SetPercent(percent);
-            // This overload takes a percent, so 50 maps to lightness 0.5.
-            m_selectedColor.Lightness = percent / 100f;
+            // This overload takes a fraction from 0 to 1, so 0.5 maps to lightness 0.5.
+            m_selectedColor.Lightness = percent;
             SelectedHSLColor = m_selectedColor;
         }
     }
