@@ -1374,7 +1374,7 @@ namespace HelperLibrary.Keyboard
         public virtual int GetKeyboardKeysCount(int row)
         {
             // Returns -1 for a row index outside KeyboardKeys.
-            if (row < 0 || row >= KeyboardKeys.Count)
+            if (row < 0 || row >= KeyboardKeys.Count || KeyboardKeys[row] == null)
             {
                 return -1;
             }
@@ -2344,6 +2344,8 @@ namespace HelperLibrary.Keyboard
         /// <seealso cref="KeyboardKeyDown"/>
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            base.OnMouseDown(e);
+
             try
             {
                 KeyboardKey kbKey = GetHitLocation(e.Location);
