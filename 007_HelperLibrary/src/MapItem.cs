@@ -42,7 +42,7 @@ namespace HelperLibrary
         {
             if (obj != null && obj is MapItem<TKey, TValue> item)
             {
-                if (item.key.Equals(key))
+                if (EqualityComparer<TKey>.Default.Equals(item.key, key))
                     return true;
                 return false;
             }
