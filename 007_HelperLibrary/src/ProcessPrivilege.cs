@@ -1,11 +1,15 @@
 using System;
 using System.Runtime.InteropServices;
+using System.ComponentModel;
 
 namespace HelperLibrary
 {
     static public class ProcessPrivilege
     {
         public const UInt32 TOKEN_QUERY = 0x0008;
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        static extern bool CloseHandle(IntPtr hObject);
 
         /// <summary>
         /// http://msdn.microsoft.com/en-us/library/aa379295(VS.85).aspx
@@ -45,11 +49,23 @@ namespace HelperLibrary
 
             // handle must be a process handle opened with query access. TOKEN_QUERY is the only
             // token right needed to read the elevation type.
-            OpenProcessToken(handle, TOKEN_QUERY, out tokenHandle);
+            if (!OpenProcessToken(handle, TOKEN_QUERY, out tokenHandle))
+            {
+                int openError = Marshal.GetLastWin32Error();
+                Marshal.FreeHGlobal(retTokenElevationType);
+                throw new Win32Exception(openError);
+            }
 
             uint ReslutLength;
 
-            GetTokenInformation(tokenHandle, TOKEN_INFORMATION_CLASS.TokenElevationType, retTokenElevationType, 4, out ReslutLength);
+            bool infoOk = GetTokenInformation(tokenHandle, TOKEN_INFORMATION_CLASS.TokenElevationType, retTokenElevationType, 4, out ReslutLength);
+            int infoError = Marshal.GetLastWin32Error();
+            CloseHandle(tokenHandle);
+            if (!infoOk)
+            {
+                Marshal.FreeHGlobal(retTokenElevationType);
+                throw new Win32Exception(infoError);
+            }
 
             // The value is read before the buffer is freed.
             int iElevationType = Marshal.ReadInt32(retTokenElevationType);
