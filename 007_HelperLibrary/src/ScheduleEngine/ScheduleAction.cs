@@ -92,11 +92,15 @@ namespace HelperLibrary.ScheduleEngine {
         protected virtual void InternalInvokeAction() {
             // Cancel and Error are reset on every run, so a listener never sees values left over
             // from an earlier run.
-            cancel = false;
-            Error = null;
+            bool started = false;
+            if (this.State != ScheduleActionState.Running) {
+                cancel = false;
+                Error = null;
+            }
 
             try {
                 PreRunAction();
+                started = true;
 
                 if (ActionLaunched != null) {
                     ActionLaunched(this, EventArgs.Empty);
@@ -111,11 +115,13 @@ namespace HelperLibrary.ScheduleEngine {
                 Error = new Exception(ex.Message, Error);
             }
 
-            // PostRunAction and the completion event run even after a failure, so State always
-            // leaves Running. Exceptions thrown by completion handlers are only traced and never
-            // reach the caller.
+            // PostRunAction runs even after a failure in a started run, and the completion event
+            // always runs, so State always leaves Running. Exceptions thrown by completion handlers
+            // are only traced and never reach the caller.
             try {
-                PostRunAction();
+                if (started) {
+                    PostRunAction();
+                }
 
                 if (ActionCompleted != null) {
                     ActionCompleted(this, new RunWorkerCompletedEventArgs(Result, Error, Cancel));
@@ -313,16 +319,14 @@ namespace HelperLibrary.ScheduleEngine {
         }
 
         public override bool Equals(object obj) {
-            return this.Equals((object)this, obj);
+            return (obj is ScheduleAction) && this.Equals((object)this, obj);
         }
 
         /// <summary>
-        /// The hash is based on the object's identity, while Equals compares field values. Two
-        /// equal actions can therefore hash differently, which breaks lookups in hash-based
-        /// collections.
+        /// The hash is based on ActionID, which Equals also compares, so equal actions hash alike.
         /// </summary>
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return ActionID.GetHashCode();
         }
 
         #endregion
