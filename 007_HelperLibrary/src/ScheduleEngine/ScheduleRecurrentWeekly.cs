@@ -84,10 +84,12 @@ namespace HelperLibrary.ScheduleEngine
 
         protected bool IsValidWeek(DateTime dt)
         {
-            int dtWeek = EMDateTime.GetWeekOfYear(dt);
-            int startWeek = EMDateTime.GetWeekOfYear(DurationStartDateEx);
-            // Uses week-of-year numbers only, so the week count restarts at year boundaries.
-            return Math.Abs(dtWeek - startWeek) % RecursEveryPeriod == 0;
+            DateTime startDate = DurationStartDateEx;
+            DateTime dtWeekStart = dt.Date.AddDays((-1) * (int)dt.DayOfWeek);
+            DateTime startWeekStart = startDate.Date.AddDays((-1) * (int)startDate.DayOfWeek);
+            // Counts whole weeks between the week starts, so the count runs on across year boundaries.
+            int weeks = (int)Math.Round((dtWeekStart - startWeekStart).TotalDays / 7);
+            return Math.Abs(weeks) % RecursEveryPeriod == 0;
         }
 
         /// <summary>
@@ -99,7 +101,6 @@ namespace HelperLibrary.ScheduleEngine
             get
             {
                 DateTime actualDurationStartDate = DurationStartDate;
-                int actualWeek = EMDateTime.GetWeekOfYear(actualDurationStartDate);
 
                 // Without a flagged weekday the loop below would never end.
                 if (SelectedDay == ScheduleDayOfWeek.None)
@@ -109,10 +110,10 @@ namespace HelperLibrary.ScheduleEngine
                     actualDurationStartDate = actualDurationStartDate.AddDays(1);
                     if (RecursEveryPeriod > 1)
                     {
-                        if (EMDateTime.GetWeekOfYear(actualDurationStartDate) > actualWeek)
+                        // A week starts on Sunday, as in IsValidWeek, also across year boundaries.
+                        if (actualDurationStartDate.DayOfWeek == DayOfWeek.Sunday)
                         {
                             actualDurationStartDate = actualDurationStartDate.AddDays((RecursEveryPeriod - 1) * 7);
-                            actualWeek = EMDateTime.GetWeekOfYear(actualDurationStartDate);
                         }
                     }
                 }
