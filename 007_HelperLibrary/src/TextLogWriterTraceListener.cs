@@ -227,8 +227,8 @@ namespace HelperLibrary
                 return;
             }
 
-            // Counted in Encoding.Default, the encoding GetTextLog reads with.
-            var size = Encoding.Default.GetByteCount(message);
+            // Counted in the encoding the writer writes the file in.
+            var size = Writer.Encoding.GetByteCount(message);
 
             if (size <= 0)
             {
@@ -477,7 +477,7 @@ namespace HelperLibrary
                                         Writer = null;
                                     }
                                 }
-                                sr = new StreamReader(fileName, Encoding.Default);
+                                sr = new StreamReader(fileName, Encoding.UTF8);
 
                                 // Read the whole file
                                 do
