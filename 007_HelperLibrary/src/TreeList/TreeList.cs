@@ -135,7 +135,7 @@ namespace HelperLibrary.TreeList
     {
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destType)
         {
-            if ((destType == typeof(string)) || (destType == typeof(Node)))
+            if ((destType == typeof(string)) || (destType == typeof(Node)) || (destType == typeof(InstanceDescriptor)))
             {
                 return true;
             }
