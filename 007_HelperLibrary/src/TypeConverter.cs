@@ -39,11 +39,10 @@ namespace HelperLibrary
             // day.
             if (value is DateTime) return ((DateTime)(object)value).Ticks.ToString();
             if (value is TimeSpan) return ((TimeSpan)(object)value).Ticks.ToString();
-            // The value is unboxed as int, so this line assumes the enumeration's underlying type
-            // is int.
-            if (type.IsEnum) return ((int)(object)value).ToString();
+            // The value is written as its number, whatever the enumeration's underlying type.
+            if (type.IsEnum) return ((Enum)(object)value).ToString("D");
             if (type.IsPrimitive || IsTypeNullable(type)
-                || value is string || value is char) return value.ToString();
+                || value is string || value is char || value is decimal) return value.ToString();
             throw new NotSupportedException(string.Format("Cannot serialize this type '{0}'", type.Name));
         }
         private static object ConvertToType(object value, Type type)
