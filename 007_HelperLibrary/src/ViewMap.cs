@@ -34,9 +34,15 @@ namespace  HelperLibrary
                 view2.FormBorderStyle = FormBorderStyle.None;
             }          
 
-            // Adding again under the same key replaces the map entry, but the earlier control
-            // stays in Controls.
+            // Adding again under the same key replaces the map entry, and the earlier control
+            // is taken out of Controls unless another key still maps to it.
+            Control earlier;
+            m_views.TryGetValue(key, out earlier);
             m_views[key] = view;
+            if (earlier != null && earlier != view && !m_views.ContainsValue(earlier))
+            {
+                this.Controls.Remove(earlier);
+            }
 
             if (!(this.Controls.Contains(view)))
             {
