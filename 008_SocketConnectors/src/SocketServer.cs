@@ -14,10 +14,9 @@ namespace SocketConnectors
         private static readonly string[] Keys = { "relay1State", "relay2State", "relay3State", "relay4State" };
 
         /// <summary>
-        /// One receive buffer is shared by every accepted connection.
+        /// Each accepted connection gets its own receive buffer of this size.
         /// </summary>
         private const int BUFFER_SIZE = 2048;                               // const buffer size
-        private static readonly byte[] buffer = new byte[BUFFER_SIZE];      // buffer data received
         private static Socket serverSocket;                                 // init server socket
         private static object _lock = new object();                         // init object
 
@@ -115,7 +114,8 @@ namespace SocketConnectors
 				// being re-armed.
 				if (serverSocket == null) return;
 				Socket socket = serverSocket.EndAccept(AR);
-				socket.BeginReceive(buffer, 0, BUFFER_SIZE, SocketFlags.None, ReceiveCallback, socket);
+				byte[] socketBuffer = new byte[BUFFER_SIZE];
+				socket.BeginReceive(socketBuffer, 0, BUFFER_SIZE, SocketFlags.None, ReceiveCallback, Tuple.Create(socket, socketBuffer));
 	            Console.WriteLine("Client connected, waiting for request...");
 				// Each connection gets a single BeginReceive, so after one message is answered,
 				// nothing more is read from that socket.
@@ -123,6 +123,13 @@ namespace SocketConnectors
 			}
 			catch (Exception)
 			{
+				try
+				{
+					serverSocket?.BeginAccept(AcceptCallback, null);
+				}
+				catch (Exception)
+				{
+				}
 			}
 		}
 
@@ -132,7 +139,8 @@ namespace SocketConnectors
         /// <param name="AR"></param>
         private static void ReceiveCallback(IAsyncResult AR)
         {
-            Socket socket = (Socket)AR.AsyncState;
+            var state = (Tuple<Socket, byte[]>)AR.AsyncState;
+            Socket socket = state.Item1;
             try
             {
                 int received = socket.EndReceive(AR);
@@ -140,7 +148,7 @@ namespace SocketConnectors
                 // closed peer.
                 InitilizeTimer(); // Init timer when received package
                 byte[] dataBuf = new byte[received];
-                Array.Copy(buffer, dataBuf, received);
+                Array.Copy(state.Item2, dataBuf, received);
                 string text = Encoding.ASCII.GetString(dataBuf);
                 StringBuilder builder = new StringBuilder();
                 if (!string.IsNullOrEmpty(text))
@@ -168,6 +176,10 @@ namespace SocketConnectors
             }
             catch
             {
+            }
+            finally
+            {
+                socket.Close();
             }
         }
     }
