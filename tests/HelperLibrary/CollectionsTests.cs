@@ -122,6 +122,10 @@ namespace Tests.HelperLibrary
             Assert.Equal(new[] { 2, 3 }, builtIn.MatchedListA.OrderBy(i => i));
             Assert.Equal(new[] { 4 }, builtIn.NewListB);
             Assert.Equal(new[] { 1, 2, 3 }, builtIn.ListA);
+            // A second analysis starts from the new lists only.
+            builtIn.Analyze((ICollection<int>)new[] { 5 }, new[] { 5 });
+            Assert.Equal(new[] { 5 }, builtIn.ListA);
+            Assert.Empty(builtIn.NewListA);
 
             var byKey = new Compare2Lists<Tuple<int, string>>();
             byKey.Analyze((ICollection<Tuple<int, string>>)new[] { Tuple.Create(1, "a"), Tuple.Create(2, "b") }, new[] { Tuple.Create(2, "x"), Tuple.Create(1, "a") },

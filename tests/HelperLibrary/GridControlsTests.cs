@@ -251,6 +251,11 @@ namespace Tests.HelperLibrary
 
                 groups.CurrentCell = rows[0].Cells["Name"];
                 Assert.False(groups.BeginEdit(false));
+
+                // Binding no table clears the rows even when the columns stay.
+                groups.AutoGenerateColumns = false;
+                groups.BindData(null, "Team");
+                Assert.Equal((0, true), (groups.Rows.Count, groups.Columns.Count > 0));
             });
         }
 

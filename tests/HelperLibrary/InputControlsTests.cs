@@ -221,6 +221,10 @@ namespace Tests.HelperLibrary
                 Assert.Equal((true, false), (grid.Visible, keys.Visible));
                 views.SelectView("none");
                 Assert.Equal((false, false, "none"), (grid.Visible, keys.Visible, views.CurKey));
+                // A view added again under a used key takes the place of the earlier one.
+                Control newGrid = new Label();
+                views.AddView("grid", newGrid);
+                Assert.Equal(new[] { newGrid, keys }, views.Controls.Cast<Control>().OrderBy(c => c == keys));
             });
         }
     }

@@ -32,6 +32,14 @@ namespace Tests.HelperLibrary
             public DateTime Nearest(DateTime dt) { return GetNearestValidDate(dt); }
         }
 
+        class WeeklyProbe : ScheduleRecurrentWeekly
+        {
+            public WeeklyProbe(DateTime start, int everyWeeks, ScheduleDayOfWeek selectedDay)
+                : base(start, null, new TimeSpan(10, 0, 0), null, null, null, everyWeeks, selectedDay, ScheduleDailyFrequencyType.OneTime) { }
+
+            public DateTime Nearest(DateTime dt) { return GetNearestValidDate(dt); }
+        }
+
         static ScheduleAction Counting(int actionID, int[] runs)
         {
             return new ScheduleAction(actionID, () => Interlocked.Increment(ref runs[0])) { Enabled = true };
@@ -109,6 +117,10 @@ namespace Tests.HelperLibrary
             ScheduleRecurrentWeekly future = new ScheduleRecurrentWeekly(new DateTime(2100, 3, 1), null, new TimeSpan(10, 0, 0),
                 null, null, null, 1, ScheduleDayOfWeek.Wednesday | ScheduleDayOfWeek.Friday, ScheduleDailyFrequencyType.OneTime);
             Assert.Equal(new DateTime(2100, 3, 3, 10, 0, 0), future.NextRuntime);
+
+            // Every third week from Monday 13 Dec 2100: the weeks count on into 2101.
+            WeeklyProbe everyThirdWeek = new WeeklyProbe(new DateTime(2100, 12, 13), 3, ScheduleDayOfWeek.Monday);
+            Assert.Equal(new DateTime(2101, 1, 3), everyThirdWeek.Nearest(new DateTime(2100, 12, 14)));
 
             // Every day, one step a day from 00:00:01: the step passes today's window end, so the
             // next run is the window start tomorrow.
@@ -193,6 +205,23 @@ namespace Tests.HelperLibrary
             Assert.True(done.WaitOne(5000));
             Assert.Equal(1, runs[0]);
             Assert.Single(action.History);
+        }
+
+        [Fact]
+        public void ASecondStartWhileRunningIsRefused_AndTheRunStaysRunning()
+        {
+            ManualResetEvent release = new ManualResetEvent(false);
+            ScheduleAction action = new ScheduleAction(1, () => release.WaitOne(5000)) { Enabled = true, Schedule = new ScheduleOnStartup(1) };
+            action.InvokeAction();
+            SpinWait.SpinUntil(() => action.State == ScheduleActionState.Running, 5000);
+
+            action.DoAction();
+
+            Assert.Equal(ScheduleActionState.Running, action.State);
+            Assert.Contains("already running", action.Error.Message);
+            release.Set();
+            Assert.True(SpinWait.SpinUntil(() => action.State == ScheduleActionState.Idle, 5000));
+            Assert.False(action.Equals("not an action"));
         }
 
         [Fact]

@@ -83,6 +83,7 @@ namespace Tests.HelperLibrary
             Assert.True(TypeConverter<bool>.Deserialize("true"));
             Assert.Equal(PowerSchema.Normal, TypeConverter<PowerSchema>.Deserialize(TypeConverter<PowerSchema>.Serialize(PowerSchema.Normal)));
             Assert.Equal(5, TypeConverter<int?>.Deserialize("5"));
+            Assert.Equal(2.5m, TypeConverter<decimal>.Deserialize(TypeConverter<decimal>.Serialize(2.5m)));
             Assert.Throws<FormatException>(() => TypeConverter<int>.Deserialize("five"));
         }
 

@@ -34,6 +34,8 @@ namespace Tests.JalvoBex
             Assert.True(DASettings.BarcodeSetting.RecognizePdf417);
             Assert.Equal("door", Assert.IsType<IntegrationSettingSafr>(DASettings.FacialRecognitionIntegration).Directory);
             Assert.Throws<CryptographicException>(() => DASettings.AdminPassword = "secret");
+            DASettings.LastSynchDate = null;
+            Assert.Null(DASettings.LastSynchDate);
         }
 
         [Fact]
