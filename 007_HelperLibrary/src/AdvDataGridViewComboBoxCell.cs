@@ -19,7 +19,7 @@ namespace HelperLibrary
 
         public AdvDataGridViewComboBoxCell()
         {
-            ItemValueType = new Item().GetType();
+            ItemValueType = typeof(Item);
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace HelperLibrary
         {
             // With Item entries the formatted value is handed back unchanged, so the entry object
             // itself is stored in the cell.
-            if (ItemValueType == new Item().GetType())
+            if (ItemValueType == typeof(Item))
             {
                 return formattedValue;
             }
@@ -192,10 +192,10 @@ namespace HelperLibrary
             if (data == null) return;
             try
             {
-                DataColumn colName = ColumnName == null ? null : data.Columns[(string)ColumnName];
-                DataColumn colValue = ColumnValue == null ? null : data.Columns[(string)ColumnValue];
-                DataColumn colBackColor = ColumnBackColor == null ? null : data.Columns[(string)ColumnBackColor];
-                DataColumn colForeColor = ColumnForeColor == null ? null : data.Columns[(string)ColumnForeColor];
+                DataColumn colName = ColumnName == null ? null : data.Columns[ColumnName];
+                DataColumn colValue = ColumnValue == null ? null : data.Columns[ColumnValue];
+                DataColumn colBackColor = ColumnBackColor == null ? null : data.Columns[ColumnBackColor];
+                DataColumn colForeColor = ColumnForeColor == null ? null : data.Columns[ColumnForeColor];
 
                 foreach (DataRow row in data.Rows)
                 {
