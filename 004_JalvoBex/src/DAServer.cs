@@ -849,30 +849,9 @@ namespace JalvoBex
               dateColumnsList.Add(index);
             }
           }
-          dateColumnsList.Sort();
         }
 
-        if (autoDetectDateTimeColumns)
-        {
-          foreach (DataColumn dc in dt.Columns)
-          {
-            if (dc.DataType == typeof(DateTime) &&
-              String.Compare(dc.Caption, "DOB", true) != 0 &&
-              String.Compare(dc.Caption, "ServerTime", true) != 0 &&
-              dateColumnsList.BinarySearch(dc.Ordinal) < 0)
-            {
-              dateColumnsList.BinaryAdd(dc.Ordinal);
-            }
-          }
-        }
-
-        foreach (DataRow dr in dt.Rows)
-        {
-          foreach (int i in dateColumnsList)
-          {
-            dr[i] = this.DateOffsetObj(dr[i], isGoingToServer);
-          }
-        }
+        this.ApplyDateOffsetCalculations(autoDetectDateTimeColumns, isGoingToServer, dt, dateColumnsList);
       }
     }
 
@@ -885,7 +864,6 @@ namespace JalvoBex
       }
 
       ArrayList<int> dateColumns = new ArrayList<int>();
-      int index;
 
       foreach (DataTable dt in ds.Tables)
       {
@@ -894,37 +872,50 @@ namespace JalvoBex
         if (dateColumnsParams != null)
         {
           dateColumns.AddRange(dateColumnsParams);
-          dateColumns.Sort();
         }
 
-        if (autoDetectDateTimeColumns)
-        {
-          index = 0;
-          foreach (DataColumn dc in dt.Columns)
-          {
-            if (String.Compare(dc.Caption, "DOB", true) == 0 ||
-              String.Compare(dc.Caption, "ServerTime", true) == 0)
-            {
-              index++;
-              continue;
-            }
+        this.ApplyDateOffsetCalculations(autoDetectDateTimeColumns, isGoingToServer, dt, dateColumns);
+      }
+    }
 
-            if (dc.DataType == typeof(DateTime))
-            {
-              if (dateColumns.BinarySearch(index) < 0)
-              {
-                dateColumns.BinaryAdd(index);
-              }
-            }
+    /// <summary>
+    /// Offsets the given columns of one table, plus its DateTime columns other than DOB and
+    /// ServerTime when autoDetectDateTimeColumns is set.
+    /// </summary>
+    private void ApplyDateOffsetCalculations(bool autoDetectDateTimeColumns,
+      bool isGoingToServer, DataTable dt, ArrayList<int> dateColumns)
+    {
+      int index;
+
+      dateColumns.Sort();
+
+      if (autoDetectDateTimeColumns)
+      {
+        index = 0;
+        foreach (DataColumn dc in dt.Columns)
+        {
+          if (String.Compare(dc.Caption, "DOB", true) == 0 ||
+            String.Compare(dc.Caption, "ServerTime", true) == 0)
+          {
             index++;
+            continue;
           }
-        }
-        foreach (DataRow dr in dt.Rows)
-        {
-          foreach (int i in dateColumns)
+
+          if (dc.DataType == typeof(DateTime))
           {
-            dr[i] = this.DateOffsetObj(dr[i], isGoingToServer);
+            if (dateColumns.BinarySearch(index) < 0)
+            {
+              dateColumns.BinaryAdd(index);
+            }
           }
+          index++;
+        }
+      }
+      foreach (DataRow dr in dt.Rows)
+      {
+        foreach (int i in dateColumns)
+        {
+          dr[i] = this.DateOffsetObj(dr[i], isGoingToServer);
         }
       }
     }
