@@ -113,16 +113,7 @@ namespace HelperLibrary
         {
             get
             {
-                int index = -1;
-                foreach (object item in this.Items)
-                {
-                    index++;
-                    if (item.ToString().Equals(this.FormattedValue))
-                    {
-                        return index;
-                    }
-                }
-                return -1;
+                return IndexOfFormattedValue(this.FormattedValue);
             }
 
             set
