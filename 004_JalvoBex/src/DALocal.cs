@@ -14,6 +14,7 @@ using System.Security.AccessControl;
 using System.Threading;
 using System.Security.Permissions;
 using System.Security.Authentication;
+using System.Security.Principal;
 using static GlobalLibrary.Global;
 
 
@@ -1478,7 +1479,7 @@ namespace JalvoBex
 
             File.SetAttributes(Global.DBFullFileName, File.GetAttributes(Global.DBFullFileName) | FileAttributes.Archive | FileAttributes.Normal);
 
-            AddFileSecurity(Global.DBFullFileName, "Everyone", FileSystemRights.FullControl, AccessControlType.Allow);
+            AddFileSecurity(Global.DBFullFileName, WindowsIdentity.GetCurrent().Name, FileSystemRights.FullControl, AccessControlType.Allow);
 
             if (!File.Exists(Global.DBLogFullFileName))
             {
@@ -1488,7 +1489,7 @@ namespace JalvoBex
 
             File.SetAttributes(Global.DBLogFullFileName, File.GetAttributes(Global.DBLogFullFileName) | FileAttributes.Archive | FileAttributes.Normal);
 
-            AddFileSecurity(Global.DBLogFullFileName, "Everyone", FileSystemRights.FullControl, AccessControlType.Allow);
+            AddFileSecurity(Global.DBLogFullFileName, WindowsIdentity.GetCurrent().Name, FileSystemRights.FullControl, AccessControlType.Allow);
             return returnVal;
         }
         protected void AddFileSecurity(string fileName, string account, FileSystemRights rights, AccessControlType controlType)

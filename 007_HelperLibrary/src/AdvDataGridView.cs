@@ -2111,6 +2111,8 @@ namespace HelperLibrary
 						bounds,
 						this.printDocument.DefaultPageSettings);
 
+				// The dry run starts from the first page, whatever an earlier print left behind.
+				this.ResetPrintCalculations(e);
 				this.DoPrintCalculations(e);			
 				this.ResetPrintCalculations(e);
 				#endregion

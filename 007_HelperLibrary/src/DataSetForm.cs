@@ -86,9 +86,10 @@ namespace HelperLibrary
                cbColumn.Items.Add(new Item(column.ColumnName,index));
              }
            }
+             // Bound first, so that selecting the column reorders this table's columns.
+             dgvTable.DataSource=table;
              if (cbColumn.Items.Count > 0)
                 cbColumn.SelectedIndex=0;
-             dgvTable.DataSource=table;
         }
         else
         {

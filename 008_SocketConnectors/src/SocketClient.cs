@@ -19,6 +19,9 @@ namespace SocketConnectors
         // callback on received relay states
         private static Action<System.Collections.Generic.Dictionary<string, int>> ReceiveCallBack;
 
+        // received text of a message not yet complete
+        private static string Pending = string.Empty;
+
         /// <summary>
         /// start client
         /// </summary>
@@ -96,11 +99,18 @@ namespace SocketConnectors
             if (received == 0) throw new SocketException((int)SocketError.Shutdown);
             var data = new byte[received];
             Array.Copy(buffer, data, received);
-            // Each read is parsed as one whole JSON object, so a message split across reads, or
-            // two messages in one read, makes deserialization throw and stops the loop.
-            string message = Encoding.ASCII.GetString(data);
-            var result = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, int>>(message);
-            ReceiveCallBack?.Invoke(result);
+            // A read may hold part of a message or several messages. Each relay state object is
+            // flat, so it ends at its first closing brace; the text after the last one waits for
+            // the next read.
+            string message = Pending + Encoding.ASCII.GetString(data);
+            int end;
+            while ((end = message.IndexOf('}')) >= 0)
+            {
+                var result = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, int>>(message.Substring(0, end + 1));
+                ReceiveCallBack?.Invoke(result);
+                message = message.Substring(end + 1);
+            }
+            Pending = message;
         }
     }
 }

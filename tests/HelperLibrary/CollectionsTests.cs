@@ -57,7 +57,7 @@ namespace Tests.HelperLibrary
         }
 
         [Fact]
-        public void ArrayListSlim_RemoveOfAbsentItem_ReturnsFalseWithoutEvents()
+        public async System.Threading.Tasks.Task ArrayListSlim_RemoveOfAbsentItem_ReturnsFalseWithoutEvents()
         {
             var list = new ArrayListSlim<string> { "a", "b" };
             int events = 0;
@@ -68,6 +68,13 @@ namespace Tests.HelperLibrary
             Assert.Equal(0, events);
             Assert.True(list.Remove("a"));
             Assert.Equal(2, events);
+
+            // Without the lock, a Clear whose first removal is cancelled stops instead of retrying.
+            var kept = new ArrayListSlim<string>(false, 50) { "x", "y" };
+            kept.Removing += (s, e) => e.Cancel = e.Tag == "x";
+            var clear = System.Threading.Tasks.Task.Run(() => kept.Clear());
+            Assert.Same(clear, await System.Threading.Tasks.Task.WhenAny(clear, System.Threading.Tasks.Task.Delay(5000)));
+            Assert.Equal(new[] { "x", "y" }, kept);
         }
 
         [Fact]

@@ -252,6 +252,10 @@ namespace Tests.HelperLibrary
                 groups.CurrentCell = rows[0].Cells["Name"];
                 Assert.False(groups.BeginEdit(false));
 
+                // A second bind makes the columns again and hides the group column again.
+                groups.BindData(people, "Team");
+                Assert.False(groups.Columns["Team"].Visible);
+
                 // Binding no table clears the rows even when the columns stay.
                 groups.AutoGenerateColumns = false;
                 groups.BindData(null, "Team");

@@ -136,6 +136,10 @@ namespace Tests.HelperLibrary
             ScheduleRecurrentMonthly day31 = new ScheduleRecurrentMonthly(new DateTime(2100, 4, 1), null, new TimeSpan(6, 0, 0), null, null, null,
                 1, ScheduleDayOfWeekEx.Day, 31, ScheduleMonthlyFrequencyType.Day, ScheduleWeekOrder.First, ScheduleDailyFrequencyType.OneTime);
             Assert.Equal(new DateTime(2100, 5, 31, 6, 0, 0), day31.NextRuntime);
+            // Day 10 from 20 April 2100: not before the start, so 10 May.
+            ScheduleRecurrentMonthly day10 = new ScheduleRecurrentMonthly(new DateTime(2100, 4, 20), null, new TimeSpan(6, 0, 0), null, null, null,
+                1, ScheduleDayOfWeekEx.Day, 10, ScheduleMonthlyFrequencyType.Day, ScheduleWeekOrder.First, ScheduleDailyFrequencyType.OneTime);
+            Assert.Equal(new DateTime(2100, 5, 10, 6, 0, 0), day10.NextRuntime);
 
             ScheduleRecurrentMonthly lastFriday = new ScheduleRecurrentMonthly(new DateTime(2100, 3, 1), null, new TimeSpan(12, 0, 0), null, null, null,
                 1, ScheduleDayOfWeekEx.Friday, 1, ScheduleMonthlyFrequencyType.WeekOrder, ScheduleWeekOrder.Last, ScheduleDailyFrequencyType.OneTime);

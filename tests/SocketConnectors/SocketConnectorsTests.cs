@@ -60,6 +60,10 @@ namespace Tests.SocketConnectors
                     one.WaitOne(5000);
                     peer.Send(Encoding.ASCII.GetBytes("{\"relay2State\":0,\"relay3State\":1}"));
                     one.WaitOne(5000);
+                    // one message split across two reads, the second read ending with a whole message
+                    peer.Send(Encoding.ASCII.GetBytes("{\"relay4Sta"));
+                    Thread.Sleep(300);
+                    peer.Send(Encoding.ASCII.GetBytes("te\":1}{\"relay1State\":0}"));
                 }
                 sender.Stop();
             });
@@ -67,7 +71,8 @@ namespace Tests.SocketConnectors
 
             Assert.Same(client, await Task.WhenAny(client, Task.Delay(15000)));
             Assert.True(await client);
-            Assert.Equal(new[] { new Dictionary<string, int> { ["relay1State"] = 1 }, new Dictionary<string, int> { ["relay2State"] = 0, ["relay3State"] = 1 } }, received);
+            Assert.Equal(new[] { new Dictionary<string, int> { ["relay1State"] = 1 }, new Dictionary<string, int> { ["relay2State"] = 0, ["relay3State"] = 1 },
+                new Dictionary<string, int> { ["relay4State"] = 1 }, new Dictionary<string, int> { ["relay1State"] = 0 } }, received);
             await peerTask;
         }
 

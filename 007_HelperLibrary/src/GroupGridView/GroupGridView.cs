@@ -317,12 +317,12 @@ namespace HelperLibrary.GroupGridView
 
         /// <summary>
         /// Columns come from the table only when it has at least one row. The group column is
-        /// hidden and its index kept, and only the first bind sets it, since later binds see
-        /// groupIndex already set.
+        /// hidden and its index kept; each bind finds it again in the new columns.
         /// </summary>
         private void SetupColumns(string groupMember)
         {
             this.Columns.Clear();
+            groupIndex = null;
             if (dataSource == null) return;
             if (dataSource.Rows.Count <= 0) return;
             // Setup GridColumns

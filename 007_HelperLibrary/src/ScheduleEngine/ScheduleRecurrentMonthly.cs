@@ -124,6 +124,10 @@ namespace HelperLibrary.ScheduleEngine
                 if (MonthlyFrequencyType == ScheduleMonthlyFrequencyType.Day)
                 {
                     int _tmp = 0;
+                    // A Day before the start day in its month moves one period on, as a weekday
+                    // position does below.
+                    if (Day < actualDurationStartDate.Day)
+                        actualDurationStartDate = actualDurationStartDate.AddMonths(RecursEveryPeriod);
                     // Skips months too short for Day, e.g. Day 31 starting in April moves by the
                     // period until a 31-day month. It gives up after 100 tries.
                     while (Day > DateTime.DaysInMonth(actualDurationStartDate.Year, actualDurationStartDate.Month))
@@ -133,8 +137,7 @@ namespace HelperLibrary.ScheduleEngine
                         if (_tmp >= 100)
                             return DateTime.MaxValue;
                     }
-                    // Moves within the month to Day; this can land before DurationStartDate if Day
-                    // is earlier than the start day.
+                    // Moves within the month to Day.
                     actualDurationStartDate = actualDurationStartDate.AddDays(((int)Day) - actualDurationStartDate.Day);
                 }
                 else
