@@ -519,17 +519,9 @@ namespace HelperLibrary
 			else
 			{
 				// With the lock disabled, Clear removes items one at a time through RemoveAt, so
-				// Removing and Removed fire once per item before Cleared fires. A removal that a
-				// Removing handler cancels leaves Count unchanged and ends the loop, as in
-				// internalClear.
-				int mCount;
-				while (Count > 0)
-				{
-					mCount = Count;
-					this.RemoveAt(0);
-					if (mCount == Count)
-						break;
-				}
+				// Removing and Removed fire once per item before Cleared fires; a cancelled
+				// removal ends the clear.
+				this.internalClear();
 			}
 			if (Cleared != null)
 			{
